@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no behaviour and only empty lifecycle methods.
+/// </summary>
+public class EditorUtilityDisplayPopupMenu :MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

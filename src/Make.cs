@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class Make : MonoBehaviour
+{
+    public Make()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Gets 256 spectrum bins of channel 0 each frame and draws a vertical line with length =
+        // mean level × 1000.
+        float[] spectrum = new float[256];
+
+        AudioListener.GetSpectrumData(spectrum, 0, FFTWindow.Triangle);
+        float check = 0;
+        // The last bin is skipped while the divisor is still 256.
+        for (int i = 0; i < spectrum.Length-1; i++)
+        {
+
+            check += spectrum[i];   
+        }
+        check = check / 256f;
+        check = check * 1000;
+        Debug.DrawLine(Vector3.zero, new Vector3(0, check, 0));
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class SkillDragon : MonoBehaviour
+{
+	[HideInInspector]
+	public float rangerBullet;
+
+	[HideInInspector]
+	public float damage;
+
+	[HideInInspector]
+	public GameObject attacker;
+
+	[SerializeField]
+	private GameObject effectSource;
+
+	[HideInInspector]
+	public LayerMask layerEnemy;
+
+	private List<GameObject> listEffect = new List<GameObject>();
+
+	public void Fire(Vector3 positionTarget)
+	{
+		List<Vector3> list = new List<Vector3>();
+		Vector3 position = base.transform.position;
+		Vector3 vector = base.transform.position + new Vector3(0f, 2f, 0f);
+		// Sign toward the target; the middle control points swing behind the dragon before it
+		// dives.
+		int num = ((!(positionTarget.x > position.x)) ? (-1) : 1);
+		Vector3 item = new Vector3((float)vector.x - (float)num * 1f, positionTarget.y + 2f, position.z);
+		Vector3 item2 = new Vector3((float)vector.x - (float)num * 2f, positionTarget.y + 1f, positionTarget.z);
+		Vector3 item3 = new Vector3(positionTarget.x, positionTarget.y + 3f, positionTarget.z);
+		Vector3 item4 = positionTarget;
+		list.Add(position);
+		list.Add(vector);
+		list.Add(item);
+		list.Add(item2);
+		list.Add(item3);
+		list.Add(item4);
+		// The step comes from the frame time when fired.
+		List<Vector3> listPoint = Bezier.GetListPositionCurve(list.ToArray(), 5f * Time.unscaledDeltaTime);
+		StartCoroutine(Move(listPoint));
+	}
+
+	private IEnumerator Move(List<Vector3> listPoint)
+	{
+		int i = 0;
+		while (i < listPoint.Count)
+		{
+			MyLib.LookAt(base.gameObject, listPoint[i]);
+			base.transform.position = listPoint[i];
+			yield return null;
+			// Higher timeScale skips points; below 1 it truncates to 0 and the dragon stalls.
+			i += (int)Time.timeScale;
+		}
+		OnCollisionEndPoint();
+	}
+
+	private void OnCollisionEndPoint()
+	{
+		// Everything in the circle is hit, with no distance filter.
+		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, rangerBullet, layerEnemy);
+		for (int i = 0; i < array.Length; i++)
+		{
+			Vector3 position = array[i].transform.position;
+			position.z = base.transform.position.z;
+			array[i].GetComponent<CharacterBase>().Hit(damage, attacker);
+		}
+		GameObject gameObject = MyLib.PullingObject(listEffect, effectSource, isLoop: true);
+		gameObject.transform.position = base.transform.position;
+		gameObject.GetComponent<EffectManager>().Off(2f);
+		base.transform.position += new Vector3(0f, 0f, -1000f);
+		GetComponent<EffectManager>().Off(3f);
+		// Scrolling is disabled while the camera shakes; the callback restores the earlier value.
+		bool flag = GameManager.instance.CanScrollScreen;
+		GameManager.instance.CanScrollScreen = false;
+		ObjectManager.instance.cameraView.GetComponent<G_Camera>().Vibrate(0.5f, 0.5f, 0f, delegate
+		{
+			GameManager.instance.CanScrollScreen = flag;
+		});
+		AudioManager.PlayStatic("DragonExplosion");
+		base.gameObject.SetActive(false);
+	}
+}
