@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// What every item shares: its type (DataBalance maps reward codes 1 to 8 to type1..type8) and how
+/// it is used, dragged out onto the map or at once.
+/// </summary>
+public class ItemBase : MonoBehaviour
+{
+    public enum TypeItem
+    {
+        type1,
+        type2,
+        type3,
+        type4,
+        type5,
+        type6,
+        type7,
+        type8
+    }
+
+    public enum TypeUsedItem
+    {
+        dragOut,
+        immediately
+    }
+
+    public TypeItem typeItem;
+    public TypeUsedItem typeUsedItem;
+}
