@@ -5,7 +5,7 @@ using UnityEngine;
 /// map not yet finished) and from 0 in the per-map values. A new player starts on map 1 with
 /// nothing.
 /// </summary>
-public class DataGame
+public partial class DataGame
 {
     public static int Gems
     {
@@ -75,16 +75,6 @@ public class DataGame
         PlayerPrefs.SetInt("CountItem" + typeItem, count);
     }
 
-    public static int GetLevelTower(FortressItem.TypeFortress typeFortress)
-    {
-        return PlayerPrefs.GetInt("LevelTower" + typeFortress);
-    }
-
-    public static void SetLevelTower(FortressItem.TypeFortress typeFortress, int level)
-    {
-        PlayerPrefs.SetInt("LevelTower" + typeFortress, level);
-    }
-
     public static LoadData.Language GetLanguage()
     {
         return (LoadData.Language)PlayerPrefs.GetInt("Language");
@@ -93,19 +83,5 @@ public class DataGame
     public static void SetLanguage(LoadData.Language language)
     {
         PlayerPrefs.SetInt("Language", (int)language);
-    }
-
-    /// <summary>
-    /// The hero in each slot of the team; the first slot starts with the archer, who is always owned.
-    /// </summary>
-    public static ArmyBase.TypeArmy GetTypeHeroActive(int slot)
-    {
-        int defaultHero = (int)(slot == 0 ? ArmyBase.TypeArmy.heroArrow : ArmyBase.TypeArmy.None);
-        return (ArmyBase.TypeArmy)PlayerPrefs.GetInt("TypeHeroActive" + slot, defaultHero);
-    }
-
-    public static void SetTypeHeroActive(int slot, ArmyBase.TypeArmy typeHero)
-    {
-        PlayerPrefs.SetInt("TypeHeroActive" + slot, (int)typeHero);
     }
 }
