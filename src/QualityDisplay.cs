@@ -29,8 +29,7 @@ public class QualityDisplay : MonoBehaviour
             return;
         }
         width = PlayerPrefs.GetInt("ScreenWidth", Screen.width);
-        // Height is read from the "ScreenWidth" key, the same key as width.
-        height = PlayerPrefs.GetInt("ScreenWidth", Screen.height);
+        height = PlayerPrefs.GetInt("ScreenHeight", Screen.height);
         SetQuality(quality);
     }
     /// <summary>
