@@ -34,14 +34,14 @@ public class LanguageManager : MonoBehaviour
 	}
 
     public Language language{
-        // Reads always give english. The setter only notifies listeners and stores the index under
-        // "language".
+        // The saved index under "language", english when none is saved. The setter saves before
+        // notifying, so listeners read the new language.
         get {
-            return Language.english;
+            return (Language)PlayerPrefs.GetInt("language",(int)Language.english);
         }
         set {
-            if(OnChangeLanguage != null) OnChangeLanguage();
             PlayerPrefs.SetInt("language",(int)value);
+            if(OnChangeLanguage != null) OnChangeLanguage();
         }
     }
 
