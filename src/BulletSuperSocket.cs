@@ -55,7 +55,7 @@ public class BulletSuperSocket : MonoBehaviour
 			position.z = base.transform.position.z;
 			array[i].GetComponent<CharacterBase>().Hit(damage);
 		}
-		GameObject gameObject = MyLib.PullingObject(listEffectCollision, effectCollsionSource, isLoop: true);
+		GameObject gameObject = MyLib.PullingObject(listEffectCollision, effectCollsionSource, true);
 		gameObject.transform.position = base.transform.position;
 		gameObject.GetComponent<EffectManager>().Off(3f);
 		AudioManager.PlayStatic("BoomCannon");

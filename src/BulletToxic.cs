@@ -19,7 +19,7 @@ public class BulletToxic : BulletSuperSocket
 			position.z = base.transform.position.z;
 			array[i].GetComponent<CharacterBase>().Hit(damage);
 		}
-		GameObject gameObject = MyLib.PullingObject(listToxic, toxicSource, isLoop: true);
+		GameObject gameObject = MyLib.PullingObject(listToxic, toxicSource, true);
 		gameObject.transform.position = base.transform.position;
 		// The cloud deals a fraction of the impact damage: 50 gives 20.
 		gameObject.GetComponent<Toxic>().damage = damage / 2.5f;

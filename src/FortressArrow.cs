@@ -178,7 +178,7 @@ public class FortressArrow : FortressItem {
             float countTime = 0;
             GameObject rival = rivals[index];
             if (rival == null) {
-                if (typeChooseTarget == TypeChooseTarget.NearestFortress) {
+                if (typeChooseTarget == TypeChooseTarget.Nearest) {
                     if (cols != null && cols.Length > 0) {
                         float distance = 100f;
 

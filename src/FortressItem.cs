@@ -236,7 +236,7 @@ public class FortressItem : MonoBehaviour, AdditionItem
     }
 
 
-    public bool InRanger(Transform target, float offset)
+    public bool InRanger(Transform target, float offset = 0)
     {
         float sizeBody = 0;
         if (target.GetComponent<CharacterBase>())

@@ -144,7 +144,7 @@ public class FortressMagic : FortressItem {
                         {
                             // Only ground enemies that also pass InRanger can be chosen; air units
                             // inside the overlap circle are skipped.
-                            if (cols[i].GetComponent<EnemyBase>().typeMove == DataBalance.TypeMove.Ground && GetDistance(cols[i].gameObject, this.gameObject) > distance && InRanger(cols[i].transform))
+                            if (cols[i].GetComponent<EnemyBase>().typeMove == CharacterBase.TypeMove.run && GetDistance(cols[i].gameObject, this.gameObject) > distance && InRanger(cols[i].transform))
                             {
                                 rival = cols[i].gameObject;
                                 distance = GetDistance(rival, this.gameObject);
@@ -159,7 +159,7 @@ public class FortressMagic : FortressItem {
                     float minHp = float.MaxValue;
                     for (int i = 0; i < cols.Length; i++)
                     {
-                        if (cols[i].GetComponent<EnemyBase>().typeMove == DataBalance.TypeMove.Ground && cols[i].GetComponent<CharacterBase>().Hp < minHp && InRanger(cols[i].gameObject.transform))
+                        if (cols[i].GetComponent<EnemyBase>().typeMove == CharacterBase.TypeMove.run && cols[i].GetComponent<CharacterBase>().Hp < minHp && InRanger(cols[i].gameObject.transform))
                         {
                             rival = cols[i].gameObject;
                             minHp = cols[i].GetComponent<CharacterBase>().Hp;
@@ -172,7 +172,7 @@ public class FortressMagic : FortressItem {
                     float maxHp = -1;
                     for (int i = 0; i < cols.Length; i++)
                     {
-                        if (cols[i].GetComponent<EnemyBase>().typeMove == DataBalance.TypeMove.Ground && cols[i].GetComponent<CharacterBase>().Hp > maxHp && InRanger(cols[i].gameObject.transform))
+                        if (cols[i].GetComponent<EnemyBase>().typeMove == CharacterBase.TypeMove.run && cols[i].GetComponent<CharacterBase>().Hp > maxHp && InRanger(cols[i].gameObject.transform))
                         {
                             rival = cols[i].gameObject;
                             maxHp = cols[i].GetComponent<CharacterBase>().Hp;

@@ -168,7 +168,7 @@ public class G_Camera : MonoBehaviour
         }
     }
 
-    public void Vibrate(float time, float levelVibrate, float timeDelay, Action onEnd)
+    public void Vibrate(float time, float levelVibrate, float timeDelay = 0, Action onEnd = null)
     {
         // The rest position is captured only when no shake is running. Overlapping shakes then
         // return to the true rest position rather than a shaken offset.

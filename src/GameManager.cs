@@ -1803,7 +1803,7 @@ public class GameManager : MonoBehaviour
     {
         if (itemFortressAddition != null)
         {
-            itemFortressAddition.GetComponent<AdditionItem>().Action();
+            itemFortressAddition.GetComponent<FortressItem>().Action();
             ReturnDefaultStateFortress();
             if(fortressManager != null)
             {

@@ -9,7 +9,7 @@ public class HeroDirection : MonoBehaviour
 	{
 		// The object sits at the start; the line is stretched from start to end.
 		transform.position = startPosition;
-		MyLib.ConnectGameObject(line, startPosition, endPosition, 0);
+		MyLib.ConnectGameObject(line, startPosition, endPosition, 0, false, true);
 	}
 	public void SetColor(Color color)
 	{

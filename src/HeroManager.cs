@@ -99,6 +99,7 @@ public class HeroManager : MonoBehaviour {
     }
 
     public void CreateHero () {
+        Hero heroScript;
         textCountReborn.text = string.Empty;
         // The first call instantiates and places the hero; later calls come from ControlReborn and
         // revive the same object where it died.
@@ -113,7 +114,7 @@ public class HeroManager : MonoBehaviour {
             Vector3 positionFlag = new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), 0);
             positionFlag.z = positionFlag.y;
             hero.transform.position = positionCreateHero;
-            Hero heroScript = hero.GetComponent<Hero>();
+            heroScript = hero.GetComponent<Hero>();
             List<Vector3> listPosMove = GridController.GetLisPosMove(positionCreateHero, positionFlag);
             // When there is no path to the random flag, the flag is clamped to the last Land hit
             // and then stepped back toward the hero 0.3 units at a time until a path is found or
@@ -145,7 +146,7 @@ public class HeroManager : MonoBehaviour {
             // resets the revived hero.
             hero.SetActive(false);
             hero.SetActive(true);
-            Hero heroScript = hero.GetComponent<Hero>();
+            heroScript = hero.GetComponent<Hero>();
             heroScript.positionFlag = hero.transform.position;
         }
         hero.GetComponent<Hero>().heroManager = this;
@@ -157,7 +158,7 @@ public class HeroManager : MonoBehaviour {
         // It is added again on every respawn; onDie removes it, so it appears at most once.
         listHeroManager.Add(hero);
         GetComponent<Collider2D>().enabled = true;
-        Hero heroScript = hero.GetComponent<Hero>();
+        heroScript = hero.GetComponent<Hero>();
         // These handlers are assigned, not added, so repeated respawns do not stack them.
         heroScript.onDie = delegate () {
             listHeroManager.Remove(hero);

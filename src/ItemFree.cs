@@ -32,7 +32,7 @@ public class ItemFree : MonoBehaviour
         set
         {
             DataGame.SetCountItem(itemDisplay.typeItem, value);
-            addtionItemManager.SetCount(value);
+            itemDisplay.SetCount(value);
         }
     }
 

@@ -78,7 +78,7 @@ public class MyLib : MonoBehaviour
     /// Vector2.Angle only returns 0..180, so the sign is taken from whether the target is below. A
     /// target straight down gives -90, and offset is added afterwards.
     /// </summary>
-    public static float LookAt(GameObject current, Vector3 targetPosition, float angleOffset)
+    public static float LookAt(GameObject current, Vector3 targetPosition, float angleOffset = 0)
     {
         var currentPosition = current.transform.position;
         // The z difference is dropped so the angle is measured in the XY plane only.

@@ -70,7 +70,7 @@ public class SkillDragon : MonoBehaviour
 			position.z = base.transform.position.z;
 			array[i].GetComponent<CharacterBase>().Hit(damage, attacker);
 		}
-		GameObject gameObject = MyLib.PullingObject(listEffect, effectSource, isLoop: true);
+		GameObject gameObject = MyLib.PullingObject(listEffect, effectSource, true);
 		gameObject.transform.position = base.transform.position;
 		gameObject.GetComponent<EffectManager>().Off(2f);
 		base.transform.position += new Vector3(0f, 0f, -1000f);

@@ -45,7 +45,7 @@ public class Tornado : MonoBehaviour
         rival = enemy.transform;
         enemy.GetComponent<CharacterMove>().skeletonAnimation.AnimationState.ClearTracks();
         // A negative road speed runs the enemy backwards along its path for the whole duration.
-        enemy.GetComponent<CharacterMove>().speedMoveFollowRoad = -20f;
+        enemy.GetComponent<CharacterMove>().speedMoveFollowRoad = -20;
         enemy.GetComponent<CharacterMove>().active = false;
         enemy.GetComponent<CharacterMove>().teleport = true;
         enemy.GetComponent<CharacterMove>().OnMove();
