@@ -103,6 +103,8 @@ public class AudioList  {
 	public static string    Rain="Rain";
 	public static string    RainBurn="RainBurn";
 	public static string    ItemEnchanted="ItemEnchanted";
+	public static string    ItemLightning="ItemLightning";
+	public static string    Lightning="Lightning";
 	public static string    Heart="Heart";
 	public static string    RunStep1="RunStep1";
 	public static string    RunStep2="RunStep2";

@@ -54,7 +54,7 @@ public class IceBullet : MonoBehaviour
             // Hp is read again after Hit, so only survivors get frozen and get the ice effect.
             if(col[index].GetComponent<CharacterBase>().Hp > 0){
                 col[index].GetComponent<CharacterBase>().FreezeMove(timeFreeze);
-                GameObject effIce = MyLib.PoolingObject(listEffectIce, effectIceSource, true);
+                GameObject effIce = MyLib.PullingObject(listEffectIce, effectIceSource, true);
                 effIce.transform.position = col[index].transform.position + new Vector3(0, 0, -0.1f);
                 effIce.GetComponent<EffectManager>().Fade(0.5f,timeFreeze);
                 // Ice size follows the enemy's body size times its own scale.
@@ -63,7 +63,7 @@ public class IceBullet : MonoBehaviour
             }
         }
     }
-    GameObject eff = MyLib.PoolingObject(listEffect, effectCollision, true);
+    GameObject eff = MyLib.PullingObject(listEffect, effectCollision, true);
     eff.transform.position = pos;
     eff.GetComponent<EffectManager>().Off(2);
     }

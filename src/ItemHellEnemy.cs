@@ -38,7 +38,7 @@ public class ItemHellEnemy : MonoBehaviour
             CharacterBase hero = cols[index].GetComponent<CharacterBase>();
             if (hero && hero.Hp > 0 && hero.Hp < hero.MaxHp)
             {
-                effectHeal = MyLib.PoolingObject(listEffectHeal, effectHealSource, true);
+                effectHeal = MyLib.PullingObject(listEffectHeal, effectHealSource, true);
                 effectHeal.transform.position = hero.transform.position + new Vector3(0,0, -0.1f) + (Vector3)hero.GetComponent<Collider2D>().offset;
                 effectHeal.transform.SetParent(hero.transform);
                 // Scale is relative to a body size of 0.5, so sizeBody 0.5 gives scale 1 and

@@ -51,7 +51,8 @@ public class ItemLightningFree : Item
                         AttackRivak(cols[i].GetComponent<CharacterBase>());
                         countAttack++;
                     } 
-                    if(countAttack > countAttackMax) break;
+                    // At most countAttackMax rivals are struck per round.
+                    if(countAttack >= countAttackMax) break;
                 }
                 // The waits add up to timeAction. With the defaults, 10 / 1 gives ten strike
                 // rounds.
@@ -68,7 +69,7 @@ public class ItemLightningFree : Item
 
     void AttackRivak(CharacterBase rival){
         Transform positionSky = itemAction.positionAttack;
-        GameObject lightning = MyLib.PoolingObject(listLightning, lightningSource, false);
+        GameObject lightning = MyLib.PullingObject(listLightning, lightningSource, false);
         lightning.transform.position = positionSky.position;
         lightning.GetComponent<Lightning>().target = rival.transform;
         // A bolt lives only while this item is active. Lightning turns itself off once the item is

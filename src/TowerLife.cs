@@ -32,6 +32,8 @@ public class TowerLife : MonoBehaviour {
     void DestroyTower() {
         List<FortressItem> listTower = fortressManager.listFortressItem;
         fortressManager.countLevel--;
+        // The next tier starts with its five hit points again.
+        hp = 5;
         // The bottom tier is dropped and the remaining tiers bounce down, 0.4 units apart scaled
         // by the parent's x scale.
         listTower[0].gameObject.SetActive(false);
