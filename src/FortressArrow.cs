@@ -172,9 +172,8 @@ public class FortressArrow : FortressItem {
     IEnumerator ActionControl (int index) {
         while (true) {
             yield return new WaitForEndOfFrame();
-            // The search radius is a fixed 3 units. InRanger then applies the tower's real range,
-            // so a range above 3 never finds more targets.
-            Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, 3f, layerRival);
+            // The circle query uses Ranger as radius; InRanger then trims it to the ellipse.
+            Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, Ranger, layerRival);
             float countTime = 0;
             GameObject rival = rivals[index];
             if (rival == null) {
@@ -281,7 +280,8 @@ public class FortressArrow : FortressItem {
     public override void UpgradeLevel2 () {
         base.UpgradeLevel2();
         DataFortress.Info fortressInfo = DataFortress.GetInfo(typeFortress);
-        timeAttack = fortressInfo.timeAttack * 1f/InfoUpgradeTowerArrowInGame.xSpeed[countLevel2 - 1];
+        // The star speed bonus of WaitCreateRanger stays on top of the branch's.
+        timeAttack = fortressInfo.timeAttack * 1f/InfoUpgradeTowerArrowInGame.xSpeed[countLevel2 - 1] / (countLevelFortress > 1 ? InfoUpgradeTowerArrow.xSpeedAttack : 1);
     }
     public override void UpgradeLevel3 () {
         base.UpgradeLevel3();

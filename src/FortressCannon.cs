@@ -230,8 +230,8 @@ public class FortressCannon : FortressItem
         base.UpgradeLevel1();
         DataFortress.Info info = DataFortress.GetInfo(typeFortress);
         // countLevel1 starts at 1 and the base call has already raised it, so the first upgrade
-        // reads xDamage[0].
-        damage = info.damage * InfoUpgradeTowerCannonInGame.xDamage[countLevel1 - 2];
+        // reads xDamage[0]; the star damage bonus of WaitCreateRanger stays.
+        damage = (countLevelFortress > 0 ? info.damage * InfoUpgradeTowerCannon.xDamage : info.damage) * InfoUpgradeTowerCannonInGame.xDamage[countLevel1 - 2];
     }
     public override void UpgradeLevel2()
     {

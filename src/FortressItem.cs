@@ -121,12 +121,14 @@ public class FortressItem : MonoBehaviour, AdditionItem
 
     private void Awake()
     {
+        // Read here, not in Start: WaitCreateRanger, started by OnEnable before Start, applies the
+        // star bonuses of this level.
+        countLevelFortress = DataGame.GetLevelTower(typeFortress);
         CreateRanger();
     }
 
     public virtual void Start()
     {
-        countLevelFortress = DataGame.GetLevelTower(typeFortress);
         scaleTower = transform.localScale;
     }
 

@@ -83,9 +83,10 @@ public class FortressMagic : FortressItem {
     public override IEnumerator WaitCreateRanger()
     {
         yield return base.WaitCreateRanger();
-        // A larger xSpeedAttack shortens the pause between shots. For example, a base timeAttack
-        // of 2 with xSpeedAttack 1.25 gives 1.6 seconds.
-        timeAttack = DataFortress.GetInfo(typeFortress).timeAttack * 1 / InfoUpgradeTowerMagic.xSpeedAttack;
+        // From star level 1, a larger xSpeedAttack shortens the pause between shots. For example, a
+        // base timeAttack of 2 with xSpeedAttack 1.25 gives 1.6 seconds.
+        if (countLevelFortress > 0)
+            timeAttack = DataFortress.GetInfo(typeFortress).timeAttack * 1 / InfoUpgradeTowerMagic.xSpeedAttack;
     }
 
 
@@ -139,12 +140,12 @@ public class FortressMagic : FortressItem {
                 if (typeChooseTarget == TypeChooseTarget.Nearest) {
                     if (cols != null && cols.Length > 0)
                     {
-                        float distance = -1;
+                        float distance = 100;
                         for (int i = 0; i < cols.Length; i++)
                         {
                             // Only ground enemies that also pass InRanger can be chosen; air units
                             // inside the overlap circle are skipped.
-                            if (cols[i].GetComponent<EnemyBase>().typeMove == CharacterBase.TypeMove.run && GetDistance(cols[i].gameObject, this.gameObject) > distance && InRanger(cols[i].transform))
+                            if (cols[i].GetComponent<EnemyBase>().typeMove == CharacterBase.TypeMove.run && GetDistance(cols[i].gameObject, this.gameObject) < distance && InRanger(cols[i].transform))
                             {
                                 rival = cols[i].gameObject;
                                 distance = GetDistance(rival, this.gameObject);

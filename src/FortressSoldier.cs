@@ -93,9 +93,8 @@ public class FortressSoldier : FortressItem {
         int countSoldier = 0;
         while (true) {
             for (int i = 0; i < countMaxSoldier; i++) {
-                // Each soldier takes and removes the first shared offset, so the list on
-                // fortressManager must hold at least one entry per soldier ever spawned, or
-                // RemoveAt(0) throws.
+                // Each soldier takes and removes the first shared offset and gives it back when it
+                // dies, so soldiers on the slot never share a stand place.
                 Vector3 offset = fortressManager.listPositionOffsetFortressSoldier[0];
                 fortressManager.listPositionOffsetFortressSoldier.RemoveAt(0);
                 Vector3 targetPosition = targetPositionRoot + offset;
@@ -118,6 +117,7 @@ public class FortressSoldier : FortressItem {
                 // death keeps its slot and the WaitUntil below never releases.
                 soldier.GetComponent<Army>().callBackOnDie = () => {
                     countSoldier--;
+                    fortressManager.listPositionOffsetFortressSoldier.Add(offset);
                 };
                 soldier.GetComponent<Army>().OnIdle();
                 // This position is overwritten by the next assignment, so the soldier always
