@@ -379,14 +379,14 @@ public class BossIcyBird : EnemyBase
     }
 
     /// <summary>
-    /// Returns A plus u times d over the squared length of u, where u is B minus A; with A to B at
-    /// 2 units and d of 8 the point is 4 units out. A equal to B divides by zero.
+    /// Returns the point d units from A towards B: A plus u times d over the length of u, where u
+    /// is B minus A. A equal to B divides by zero.
     /// </summary>
     Vector3 GetPositionAttack2(Vector3 A, Vector3 B, float d) {
         A.z = B.z;
         Vector3 vector = new Vector3();
         Vector3 u = B - A;
-        float t = Vector3.SqrMagnitude(u);
+        float t = u.magnitude;
         Vector3 kq = d * u / t;
         vector = kq + A;
         return vector;

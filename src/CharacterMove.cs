@@ -130,8 +130,8 @@ public class CharacterMove : CharacterBase
 				Rotation(180);
 			}
 			skeletonAnimation.timeScale = 1.0f;
-			// Direction snapshot: the inner loop ends as soon as speedMoveFollowRoad changes sign
-			// or becomes 0, because the product is then negative.
+			// Direction snapshot: the inner loop ends as soon as speedMoveFollowRoad changes sign,
+			// because the product is then negative; at 0 the character waits where it is.
 			int identitySpeed = speedMoveFollowRoad;
 			while (transform.position != listPoint[i] && speedMoveFollowRoad * identitySpeed >= 0)
 			{
@@ -149,7 +149,7 @@ public class CharacterMove : CharacterBase
 					Rotation(180);
 				}
 				transform.position = mediate;
-				yield return new WaitUntil(() => speed != 0 && CanMoveOnRoad() && !onAttackOnRoad && (active || teleport));
+				yield return new WaitUntil(() => speedMoveFollowRoad != 0 && CanMoveOnRoad() && !onAttackOnRoad && (active || teleport));
 				yield return null;
 			}
 			// With loop on, the last point wraps to 0 and the increment below makes the next

@@ -186,8 +186,7 @@ public class DataBalance : MonoBehaviour
 
             for (int i=0;i< _typeItem.Length;i++ )
             {
-                // Only codes 1 to 8 are mapped; any other code leaves the slot at the enum default
-                // value instead of skipping it.
+                // Codes 1 to 9 are the item types type1 to type9.
                 switch(_typeItem[i])
                 {
                     case 1:
@@ -213,6 +212,9 @@ public class DataBalance : MonoBehaviour
                         break;
                     case 8:
                         this.typeItem[i] = ItemBase.TypeItem.type8;
+                        break;
+                    case 9:
+                        this.typeItem[i] = ItemBase.TypeItem.type9;
                         break;
                 }
             }

@@ -163,17 +163,12 @@ public class GameManager : MonoBehaviour
     {
         set
         {
-            // Negative values, such as damage larger than the lives left, are ignored, so the
-            // stored lives never drop below 0. The loss screen only appears when the value is
-            // exactly 0.
-            if (value >= 0)
-            {
-                healthy = value;
-                textHealthy.text = string.Empty + healthy;
-            }
+            // Damage larger than the lives left stops at 0, which shows the loss screen.
+            healthy = Mathf.Max(value, 0);
+            textHealthy.text = string.Empty + healthy;
             buttonGetHealthy.SetActive(false);
             // Pausing saves the current timeScale into timeScale, so it can be restored later.
-            if (value == 0)
+            if (healthy == 0)
             {
                 if (spawnEnemy != null)
                 {
@@ -513,7 +508,7 @@ public class GameManager : MonoBehaviour
                     tutorialMap3 = true;
                     handTutorial.Off();
                     herotalk.IsTalk = false;
-                    StartCoroutine(SpawnEnemy());
+                    spawnEnemy = StartCoroutine(SpawnEnemy());
                 }
             };
             UpgradeItem upgradeItem = ObjectManager.instance.upgradeObject.GetComponent<UpgradeManager>().upgradeItems[0].GetComponent<UpgradeItem>();
@@ -575,11 +570,11 @@ public class GameManager : MonoBehaviour
 
             AdditionHellFireManager.instance.onHellFireFullFower = CallHintHellFire;
 
-            StartCoroutine(SpawnEnemy());
+            spawnEnemy = StartCoroutine(SpawnEnemy());
         }
         else
         {
-            StartCoroutine(SpawnEnemy());
+            spawnEnemy = StartCoroutine(SpawnEnemy());
         }
         ObjectManager.instance.cameraScrollScreen.orthographicSize = ObjectManager.instance.cameraView.orthographicSize;
         OnButton onButton = OnButton.CreateButtonControl();
@@ -807,7 +802,8 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    autoNextWave = StartCoroutine(AutoNextWave(0));
+                    // The first wave comes by itself after 30 seconds.
+                    autoNextWave = StartCoroutine(AutoNextWave(30));
                 }
             }
 
@@ -1108,10 +1104,9 @@ public class GameManager : MonoBehaviour
     }
     private IEnumerator AutoNextWave(float timeDelay)
     {
+        // The wave comes when the next-wave button's fill shows it due, unless the button is
+        // tapped first.
         yield return new WaitForSeconds(timeDelay);
-        // Every wave waits an extra 30 seconds on top of timeDelay. The first wave therefore
-        // starts itself after 30s, and later waves after 20+30s unless the button is tapped.
-        yield return new WaitForSeconds(30);
         canNextWave = true;
         foreach (GameObject wave in listNextWaveManager)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// What every item shares: its type (DataBalance maps reward codes 1 to 8 to type1..type8) and how
+/// What every item shares: its type (DataBalance maps reward codes 1 to 9 to type1..type9) and how
 /// it is used, dragged out onto the map or at once.
 /// </summary>
 public class ItemBase : MonoBehaviour
@@ -15,7 +15,8 @@ public class ItemBase : MonoBehaviour
         type5,
         type6,
         type7,
-        type8
+        type8,
+        type9
     }
 
     public enum TypeUsedItem

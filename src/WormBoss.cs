@@ -146,6 +146,9 @@ public class WormBoss : EnemyBase{
     private IEnumerator WormBossActionControl()
     {
         Action attack = null;
+        // CharacterAction runs from OnEnable before EnemyBase has set the hit points, so the loop
+        // starts a frame later.
+        yield return null;
         while(Hp > 0)
         {
             // Pauses the attack timer while the worm is underwater or still rising.
@@ -185,7 +188,7 @@ public class WormBoss : EnemyBase{
 
                 AudioManager.PlayStatic("WormDown");
                 skeletonAnimation.AnimationState.SetAnimation(0, stateDown, false);
-                MapBossWormManager.Instance.ActiveBubbleWater(true);
+                MapBossWormManager.Instance.ActiveBubbleWater(false);
                 MapBossWormManager.Instance.wormBoss.active = false;
                 MapBossWormManager.Instance.wormBoss.SetActiveBlood(false);
 

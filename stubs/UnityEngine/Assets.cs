@@ -259,8 +259,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material materialValue;
-        public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
+        [field: SerializeField] public bool enabled { get; set; } = true;
+        [field: SerializeField] public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public Material sharedMaterial { get { return materialValue ?? (materialValue = new Material()); } set { materialValue = value; } }
         public Material material { get { return sharedMaterial; } set { materialValue = value; } }
@@ -268,10 +268,10 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
+        [field: SerializeField] public Sprite sprite { get; set; }
+        [field: SerializeField] public Color color { get; set; } = Color.white;
+        [field: SerializeField] public bool flipX { get; set; }
+        [field: SerializeField] public bool flipY { get; set; }
     }
 
     public class Texture : Object

@@ -263,12 +263,16 @@ namespace UnityEngine
             pointerUpQueued = true;
         }
 
-        /// <summary>Where an object's collider (or its position) is on the screen of the first camera.</summary>
+        /// <summary>Where an object's collider (or its position) is on the screen: seen by the frontmost
+        /// camera whose view holds it, else by the first camera.</summary>
         public static Vector2 ScreenPointOf(GameObject go)
         {
             Collider2D col = go.GetComponent<Collider2D>();
             Vector3 world = col != null ? col.bounds.center : go.transform.position;
-            return Camera.allCameras[0].WorldToScreenPoint(world);
+            Camera[] cameras = Camera.allCameras;
+            Camera cam = cameras.LastOrDefault(c => Mathf.Abs(world.x - c.transform.position.x) <= c.orthographicSize * c.aspect
+                && Mathf.Abs(world.y - c.transform.position.y) <= c.orthographicSize) ?? cameras[0];
+            return cam.WorldToScreenPoint(world);
         }
 
         /// <summary>Presses and releases the pointer on an object, one frame apart.</summary>

@@ -328,7 +328,14 @@ namespace UnityEngine
             }
         }
 
+        // An exception inside a coroutine is logged and ends that coroutine, as in Unity.
         internal void Advance()
+        {
+            try { Step(); }
+            catch (Exception e) { Debug.LogException(e); Stop(); }
+        }
+
+        void Step()
         {
             while (!done && stack.Count > 0)
             {
@@ -370,8 +377,19 @@ namespace UnityEngine
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
         public float waitTime;
+        float waitUntil = -1f;
         public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
+        // Waits waitTime of unscaled time from the first frame it is asked.
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (waitUntil < 0) waitUntil = Time.realtimeSinceStartup + waitTime;
+                if (Time.realtimeSinceStartup < waitUntil) return true;
+                waitUntil = -1f;
+                return false;
+            }
+        }
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {

@@ -8,8 +8,8 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
+        [field: SerializeField] public Vector2 offset { get; set; }
+        [field: SerializeField] public bool isTrigger { get; set; }
         internal Vector2 Center
         {
             get
@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        [field: SerializeField] public Vector2 size { get; set; } = Vector2.one;
         internal override Vector2 HalfSize
         {
             get
@@ -79,7 +79,7 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius { get; set; } = 0.5f;
+        [field: SerializeField] public float radius { get; set; } = 0.5f;
         internal float WorldRadius
         {
             get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); }
