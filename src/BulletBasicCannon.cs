@@ -92,9 +92,9 @@ public class BulletBasicCannon : MonoBehaviour
 			t = Mathf.Min(t, tEnd);
 			x = x0 + v0 * t * Mathf.Cos(angle);
 			y = y0 + v0 * t * Mathf.Sin(angle) - 4.8f * t * t * gravityScale;
-			// Depth follows the rival every frame, so rival must stay assigned for the whole
-			// flight.
-			float z = rival.transform.position.z;
+			// Depth follows the rival every frame; a shell fired at a point (the sea worm's) keeps
+			// its own.
+			float z = rival ? rival.transform.position.z : base.transform.position.z;
 			// Turn toward the new point before moving there, so the shell faces along its path.
 			MyLib.LookAt(base.gameObject, new Vector3(x, y, base.transform.position.z));
 			base.transform.position = new Vector3(x, y, z);
