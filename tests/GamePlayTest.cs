@@ -259,6 +259,7 @@ public class GamePlayTest
         Assert.Equal(4, DataGame.GetStar(4));
         Assert.Equal(0, DataGame.GetCountItem(ItemBase.TypeItem.type1));
         Assert.Equal(1, DataGame.GetCountItem((ItemBase.TypeItem)8));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<BonusObject>(), b => b.GetComponent<SpriteRenderer>().sprite?.name == "AvatarItem9");
     }
 
     [Fact]
