@@ -83,6 +83,7 @@ public static partial class Scenes
 
         // The tower panel of a built slot (issue of the towers: what each button does).
         UpgradeManager upgradeObject = UpgradePanel(uiPopup, Obj("UIHero", ui));
+        Towers(allTower, ui);
 
         // The item bar: a button per item of gameSetup.listDataInfoItem, shown or hidden by
         // "ButtonShowItem", locked on the tutorial maps.
