@@ -340,8 +340,9 @@ public class FortressMagic : FortressItem {
         rangerHeal.transform.position = pos;
         // A sprite's world height is texture.height / pixelsPerUnit. Multiplying by this ratio
         // makes the ring one unit tall, so the scale below turns its height into the range
-        // diameter, 2 * Ranger. The 0.7 on y flattens it to the ellipse used by InRanger.
-        float ratio = rangerHeal.GetComponentInChildren<SpriteRenderer>().sprite.pixelsPerUnit / rangerHeal.GetComponentInChildren<SpriteRenderer>().sprite.texture.height;
+        // diameter, 2 * Ranger. The 0.7 on y flattens it to the ellipse used by InRanger. The ring
+        // may be hidden (another tower of the slot shows its own), so inactive children count.
+        float ratio = rangerHeal.GetComponentInChildren<SpriteRenderer>(true).sprite.pixelsPerUnit / rangerHeal.GetComponentInChildren<SpriteRenderer>(true).sprite.texture.height;
         rangerHeal.transform.localScale = new Vector3(1, 0.7f, 1) * Ranger * 2 * ratio;
         while (true)
         {

@@ -257,4 +257,28 @@ public class TowersTest
         Host.Run(DataFortress.GetInfo(FortressItem.TypeFortress.fortressSoldier).timeAttack + 2);
         Assert.Equal(12, barracks.Sum(b => b.listSoldierManager.Count));
     }
+
+    [Fact]
+    public void TwoMagicTowersOfASlotBothHealWithTheirSecondBranch()
+    {
+        StartBattle();
+        Build(Soldier, Slot(1));
+        Build(Magic, Slot(1));
+        Build(Magic, Slot(1));
+        GameManager.instance.Money = 5000;
+        foreach (string item in new[] { "UpgradeItem2", "UpgradeItem3" })
+        {
+            Panel(Slot(1), item, item);
+            Panel(Slot(1), item, item);
+            Panel(Slot(1), item, "UpgradeExtra2");
+            Host.Press(OnScreen(Slot(1).transform.position + new Vector3(0, -2, 0)));
+            Host.Step();
+            Host.Release();
+            Host.Step();
+        }
+        Army soldier = Object.FindObjectsOfType<Army>().First();
+        soldier.Hit(100);
+        Host.Run(4.1f);
+        Assert.Equal(soldier.MaxHp - 100 + 4 * InfoUpgradeTowerMagicInGame.hpAddition[0], soldier.Hp);
+    }
 }

@@ -204,7 +204,7 @@ public static partial class Scenes
         GameObject[] extras = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
-            extras[i] = Button("UpgradeExtra" + (i + 1), extra, -0.6f + 1.2f * i, 0);
+            extras[i] = Button("UpgradeExtra" + (i + 1), extra, -0.6f + 1.2f * i, 1);
             Add<UpgradeExtraItem>(extras[i], ("line", Art("Line", extras[i])), ("spriteRenderer", extras[i].GetComponent<SpriteRenderer>()),
                 ("levelObject", Enumerable.Range(0, 3).Select(l => Art("Level" + (l + 1), extras[i], -0.3f + 0.3f * l, -0.4f)).ToArray()),
                 ("indexExtra", i + 1), ("costText", Text("TextCost", extras[i], 0, -0.6f)));
