@@ -19,7 +19,7 @@ public class BoardInfoHeroInGame : MonoBehaviour
     [SerializeField]
     private TextMesh textSpeedAttack;
 
-    public void ShowInfo(Sprite avatar, string nameHero, int damage, int hp, float speed, int speedAttack, bool canSelect)
+    public void ShowInfo(Sprite avatar, string nameHero, int damage, int hp, float speed, float speedAttack, bool canSelect)
     {
         gameObject.SetActive(true);
         this.avatar.sprite = avatar;

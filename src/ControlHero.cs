@@ -57,9 +57,8 @@ public class ControlHero : MonoBehaviour
         Hero hero = heroSelect.GetComponent<Hero>();
         InfoHeroUpgrade infoHeroUpgrade = hero.heroManager.infoHeroUpgrade;
         bool canSelect = heroSelect.GetComponent<CharacterBase>().active && heroSelect.GetComponent<CharacterBase>().hp > 0;
-        // Attacks per second are truncated to 2 decimals by integer math, then divided by the int
-        // 100, so any speed below 1 attack per second shows 0.
-        boardInfoHeroInGame.ShowInfo(infoHeroUpgrade.avatar, infoHeroUpgrade.nameHero, Mathf.RoundToInt(hero.damage), Mathf.RoundToInt(hero.MaxHp), hero.speedMove, (int)(100 / hero.timeAttack)/100, canSelect);
+        // Attacks per second, truncated to 2 decimals: 1.4 s between attacks shows 0.71.
+        boardInfoHeroInGame.ShowInfo(infoHeroUpgrade.avatar, infoHeroUpgrade.nameHero, Mathf.RoundToInt(hero.damage), Mathf.RoundToInt(hero.MaxHp), hero.speedMove, (int)(100 / hero.timeAttack)/100f, canSelect);
     }
     public HeroSkillButton SkillHero
     {

@@ -58,7 +58,8 @@ public class DataHero : DataArmy {
     #region MANAGER LEVEL
     public static void SetExpAcc(ArmyBase.TypeArmy typeHero, int expAcc)
     {
-        PlayerPrefs.SetInt("ExpAcc" + typeHero, expAcc);
+        // Stores one less, the inverse of GetExpAcc, so SetExpAcc(GetExpAcc() + n) adds n.
+        PlayerPrefs.SetInt("ExpAcc" + typeHero, expAcc - 1);
     }
     public static int GetExpAcc(ArmyBase.TypeArmy typeHero)
     {

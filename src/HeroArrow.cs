@@ -135,9 +135,9 @@ public class HeroArrow : Hero
             string state = stateAttack1;
 
             float ratioSkill = UnityEngine.Random.Range(1, 101);
-            // This is a strict less-than on a 1..100 roll, so a ratio of N gives N-1 chances in
-            // 100.
-            if (ratioSkill < DataBalance.GetRatioSkill3(typeArmy))
+            // A 1..100 roll at or below the ratio, as for the other heroes: a ratio of N gives N
+            // chances in 100.
+            if (ratioSkill <= DataBalance.GetRatioSkill3(typeArmy))
             {
                 state = stateAttack3;
                 // stateSkill stays set after the volley. stateAttack3 events dispatch on this
