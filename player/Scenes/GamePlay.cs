@@ -156,7 +156,7 @@ public static partial class Scenes
             ("circleSpr", Art("Circle", heroDirection).GetComponentInChildren<SpriteRenderer>()));
         GameObject boder = Art("BoderHero", null, 0, 0, 5);
         boder.SetActive(false);
-        Add<ControlHero>(Obj("ControlHero"), ("boder", boder), ("boardInfoHeroInGame", boardInfoHero.GetComponent<BoardInfoHeroInGame>()),
+        ControlHero controlHero = Add<ControlHero>(Obj("ControlHero"), ("boder", boder), ("boardInfoHeroInGame", boardInfoHero.GetComponent<BoardInfoHeroInGame>()),
             ("allSkillHero", new HeroSkillButton[0]), ("heroDirection", heroDirection), ("arrowMoveSource", Effect("ArrowMove")));
 
         Add<GameManager>(Obj("GameManager"), ("textMoney", textMoney), ("textHealthy", textHealthy), ("textWave", textWave),
@@ -168,6 +168,7 @@ public static partial class Scenes
             ("nextWaveSource", nextWaveSource), ("canvas", waveButtons.transform), ("allTower", allTower), ("allTowerPopup", allTowerPopup),
             ("hintRoadSource", hintRoadSource), ("listShowItem", listShowItem), ("lockItem", lockItem));
 
+        HeroSlots(ui, controlHero, boardWin, boardInfoHeroEndGame);
         LoadingDoor(ui);
     }
 

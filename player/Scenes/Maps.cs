@@ -71,6 +71,8 @@ public static partial class Scenes
             Add<Road>(road, ("hasFly", index >= roads.Length));
             for (int j = 0; j < flags.Length; j++) Obj("Flag" + (j + 1), road, flags[j].x, flags[j].y);
         }
+        // A rock that heroes walk round.
+        Add<Wall>(Obj("Wall", map, -5, -0.5f, 5)).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
         GameObject spawnHero = Obj("PositionSpawnHero", map);
         Transform[] positions = Enumerable.Range(0, 3).Select(i => Obj("Position" + (i + 1), spawnHero, 5, 1 - i).transform).ToArray();
         Add<RoadManager>(allRoad, ("allFortress", allFortress), ("background", spriteBackground), ("positionSpawnHero", positions));
