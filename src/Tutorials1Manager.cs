@@ -362,9 +362,9 @@ public class Tutorials1Manager : MonoBehaviour
         {
             for (int j = 0; j < indexBuildTower[i]; j++)
             {
-                // indexShow stays 0, so every pre-built tower comes from
-                // additionFortressManagers[3].
+                // The pre-built towers alternate between additionFortressManagers[3] and [1].
                 pointFlags[i].transform.GetChild(0).GetComponent<FortressManager>().BuildFortress(additionFortressManagers[indexTower[1 - indexShow]].CreateItem());
+                indexShow = 1 - indexShow;
                 yield return new WaitForSeconds(0.2f);
             }
         }
