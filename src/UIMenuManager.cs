@@ -295,7 +295,7 @@ public class UIMenuManager : MonoBehaviour
         if (button.name == "ButtonQuest")
         {
             boardQuest.GetComponent<BoardManager>().TurnOn();
-            boardQuest.GetComponent<BoardQuest>().Setup();
+            boardQuest.GetComponent<BoardQuest.BoardQuest>().Setup();
         }
         if(button.name == "ButtonOpenGem")
         {
