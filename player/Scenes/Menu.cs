@@ -11,10 +11,11 @@ public static partial class Scenes
     // buttons and texts, its boards (the select-hero board with its hero pop-up, the confirm board
     // and the boards of the hero, tower, shop, quest, gift, wiki ... buttons), the menu tutorial and
     // the door of the loading screen.
-    public const int MenuMaps = 5;
+    public const int MenuMaps = 7; // Tutorial1 and the battle maps 2..7 (Maps.cs)
 
     static void Menu()
     {
+        BattlePrefabs(); // LockMap counts the map prefabs
         Camera camera = MainCamera();
         Add<ButtonEffect>(Obj("ButtonEffect"), ("animatorEffectButton",
             new RuntimeAnimatorController(new AnimationClip("Idle", 0.1f, loop: true), new AnimationClip("On", 0.1f))));
@@ -25,7 +26,7 @@ public static partial class Scenes
         GameObject viewPort = scrollMap.transform.Find("View Port").gameObject;
         GameObject mapTarget = Obj("MapTarget", viewPort);
         GameObject[] markers = new GameObject[MenuMaps];
-        for (int i = 0; i < MenuMaps; i++) markers[i] = MenuMarker(mapTarget, i + 1, -4 + 2 * i);
+        for (int i = 0; i < MenuMaps; i++) markers[i] = MenuMarker(mapTarget, i + 1, -6 + 2 * i);
         Add<ScrollView>(scrollMap, ("type", ScrollView.TypeScroll.horizoltal), ("lockBound", true));
         Add<MapManager>(scrollMap, ("mapTarget", mapTarget.transform), ("viewPort", viewPort.transform));
         GameObject lockMap = Obj("LockMap", viewPort);
@@ -139,6 +140,8 @@ public static partial class Scenes
         GameObject backGround = MenuSprite("BackGroundHint", null, 0, 0, -11);
         backGround.SetActive(false);
         Add<HintTutorial>(Obj("HintTutorial"), ("handTutorial", hand.GetComponent<HandTutorial>()), ("backGround", backGround));
+        // The select-hero board takes every owned item along (BoardSelectHero.Play) and has no item
+        // choice, so the tutorial's select-item step points at its Play button.
         Add<TutorialMenu>(Obj("TutorialMenu"), ("buttonBoardUpgradeHero", buttons["ButtonHero"]), ("buttonBuyHero", buttonBuyHero),
             ("buttonSelectMap1", markers[0]), ("buttonOpenBoardHero", buttonOpenPopUpHero), ("scrollViewHero", scrollHero.GetComponent<ScrollView>()),
             ("scrollViewMap", scrollMap.GetComponent<ScrollView>()), ("boardUpgradeHero", boardHero.GetComponent<BoardUpgradeHero>()),
