@@ -6,16 +6,17 @@ using Xunit;
 
 public class MenuTest
 {
-    // Enters the menu as a returning player past the menu's tutorials, with this saved progress.
+    // Starts the program at the menu as a returning player past the menu's tutorials, with this
+    // saved progress.
     static void Enter(int mapCurrent, int[] stars, Action save = null)
     {
-        Play.Start("Menu");
+        Play.Start("Menu"); // a fresh save
         foreach (string tutorial in new[] { "TutorialUpgradeSkillHero", "TutorialPlayGame", "TutorialUpgradeTower", "TutorialOpenShop" })
             PlayerPrefs.SetInt(tutorial, 1);
         DataGame.SetMapCurrent(mapCurrent);
         for (int i = 0; i < stars.Length; i++) DataGame.SetStar(i, stars[i]);
         if (save != null) save();
-        SceneManager.LoadScene("Menu");
+        Scenes.Start("Menu");
         Host.Run(1.5f);
     }
 
