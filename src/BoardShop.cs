@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The menu's shop board. Only its tabs are written here, for the in-game shop; the menu fills in
-/// the board.
+/// The shop board; typeShop opens the tab of that name.
 /// </summary>
 public class BoardShop : MonoBehaviour
 {
@@ -12,5 +11,22 @@ public class BoardShop : MonoBehaviour
         Shop2,
         Shop3,
         Shop4
+    }
+
+    [SerializeField]
+    private GameObject[] shops;
+    private TypeShop type;
+
+    public TypeShop typeShop
+    {
+        get { return type; }
+        set
+        {
+            type = value;
+            for (int i = 0; i < shops.Length; i++)
+            {
+                shops[i].SetActive(i == (int)value);
+            }
+        }
     }
 }
