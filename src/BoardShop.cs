@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The shop board; typeShop opens the tab of that name.
+/// The shop board; typeShop opens the tab of that name, as do the tab buttons; the close button
+/// closes it.
 /// </summary>
 public class BoardShop : MonoBehaviour
 {
@@ -15,6 +16,10 @@ public class BoardShop : MonoBehaviour
 
     [SerializeField]
     private GameObject[] shops;
+    [SerializeField]
+    private GameObject[] buttonTabs;
+    [SerializeField]
+    private GameObject buttonClose;
     private TypeShop type;
 
     public TypeShop typeShop
@@ -27,6 +32,26 @@ public class BoardShop : MonoBehaviour
             {
                 shops[i].SetActive(i == (int)value);
             }
+        }
+    }
+
+    private void Start()
+    {
+        OnButton.CreateButtonControl().onUpOver += OnUpOver;
+    }
+
+    private void OnUpOver(GameObject button)
+    {
+        for (int i = 0; i < buttonTabs.Length; i++)
+        {
+            if (button == buttonTabs[i])
+            {
+                typeShop = (TypeShop)i;
+            }
+        }
+        if (button == buttonClose)
+        {
+            GetComponent<BoardManager>().TurnOff();
         }
     }
 }

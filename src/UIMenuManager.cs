@@ -284,6 +284,17 @@ public class UIMenuManager : MonoBehaviour
         {
             boardGetGift.GetComponent<BoardManager>().TurnOn();
         }
+        // A free spin: the wheel stops on a prize drawn at random, the prize is paid, and the next
+        // free spin is eight hours away.
+        if (button.name == "ButtonSpin" && boardGetGift.GetComponentInChildren<CountTimeSpin>().hasSpin)
+        {
+            SpinItem[] prizes = boardGetGift.GetComponentsInChildren<SpinItem>();
+            SpinItem prize = prizes[UnityEngine.Random.Range(0, prizes.Length)];
+            LuckySpine luckySpine = boardGetGift.GetComponentInChildren<LuckySpine>();
+            luckySpine.onComplete = () => GetPrize(prize);
+            luckySpine.SetAngle(prize.transform);
+            boardGetGift.GetComponentInChildren<CountTimeSpin>().SetNextTime();
+        }
         if (button.name == "ButtonSettings")
         {
             boardSettings.GetComponent<BoardManager>().TurnOn();
@@ -343,6 +354,23 @@ public class UIMenuManager : MonoBehaviour
             boardFeedback.GetComponent<BoardManager>().TurnOn();
         }
     }
+    private void GetPrize(SpinItem prize)
+    {
+        if (prize.typeItemSpin == SpinItem.TypeItemSpin.item)
+        {
+            DataGame.SetCountItem(prize.typeItem, DataGame.GetCountItem(prize.typeItem) + prize.count);
+        }
+        if (prize.typeItemSpin == SpinItem.TypeItemSpin.gem)
+        {
+            DataGame.Gems += prize.count;
+            Gems = DataGame.Gems;
+        }
+        if (prize.typeItemSpin == SpinItem.TypeItemSpin.elixir)
+        {
+            Exp = DataGame.Exp + prize.count;
+        }
+    }
+
     private bool HaveConnectionInterNet()
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)

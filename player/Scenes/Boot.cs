@@ -11,7 +11,7 @@ public static partial class Scenes
         Image bar = Obj("LoadingSlider", canvas, 0, -3).AddComponent<Image>();
         Add<LoadingStartGame>(canvas, ("loadinngSlider", bar), ("textNotice", Tmp("TextNotice", canvas, "", 0, -2)));
         Add<QualityDisplay>(Obj("QualityDisplay"));
-        Add<Purchaser>(Obj("Purchaser"), ("allProductID", new string[0]));
+        Add<Purchaser>(Obj("Purchaser"), ("allProductID", ShopProducts));
         Add<LanguageManager>(Obj("LanguageManager"), ("textLanguages", new[] {
             Resources.Load<TextAsset>("Language/Vietnamese"), Resources.Load<TextAsset>("Language/English") }));
     }
