@@ -121,6 +121,7 @@ public static partial class Scenes
         GameObject boardConfirm = MenuBoard("BoardConfirm", -8);
         Add<BoardConfirm>(boardConfirm, ("textNotice", Tmp("TextNoticeConfirm", boardConfirm, "", 0, 1)),
             ("buttonYes", MenuButton("ButtonYes", boardConfirm, -2, -2)), ("buttonNo", MenuButton("ButtonNo", boardConfirm, 2, -2)));
+        MenuInfo(boardQuest, boardWiki, boardFacebook, boardConfirm.GetComponent<BoardConfirm>(), boardSettings, boardInfo, boardFeedback);
 
         GameObject[] boards = { boardHero, boardSelectHero, popUp, boardUpgradeTower, boardShop, boardGetExp, boardGetGift, boardSettings,
             boardQuest, boardInfo, boardWiki, boardRemovalAds, boardFeedback, boardFacebook, boardConfirm };

@@ -59,13 +59,13 @@ namespace BoardWiki
         }
 
         /// <summary>
-        /// Always null.
+        /// The text of this enemy's type, read by position from descriptionEnemies.
         /// </summary>
         public string description
         {
             get
             {
-                return null;
+                return LoadData.textManager.textBoardWiki.textTabEnemies.descriptionEnemies[(int)typeEnemy];
             }
         }
 

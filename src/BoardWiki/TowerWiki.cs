@@ -74,9 +74,9 @@ namespace BoardWiki
             damage.text = "" + info.damage + " hp/atk";
 
             var timeAttackTower = info.timeAttack;
-            if (towerInfoItem.typeTower == FortressItem.TypeFortress.tower)
+            if (towerInfoItem.typeTower == FortressItem.TypeFortress.fortressSoldier)
             {
-                // The tower type shows the attack time of army1 instead of its own table value.
+                // The soldier tower attacks through its soldiers, so it shows the attack time of army1.
                 timeAttackTower = DataArmy.GetInfo(ArmyBase.TypeArmy.army1).timeAttack;
             }
             // Truncates to two decimals, e.g. timeAttack 2.68 gives (int)37.31 = 37, shown as 0.37
