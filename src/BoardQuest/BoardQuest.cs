@@ -32,7 +32,8 @@ namespace BoardQuest
                 switch (itemQuest.dataItemQuest.indexQuest)
                 {
                     case 2:
-                        // One pass for each map of a group of five (GameManager sets passMap{Map % 5}).
+                        // One pass for each map of a group of five (GameManager sets passMap{Map % 5});
+                        // map 1 is the tutorial, which counts no quest.
                         count = DataQuest.Quest2.Count;
                         maxCount = 5;
                         onGo = () => { DataQuest.Quest2.isActionQuest = true; Go(m => m > 1 && !DataQuest.Quest2.GetPassQuestMap(m - 1)); };
