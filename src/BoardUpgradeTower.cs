@@ -49,7 +49,7 @@ public class BoardUpgradeTower : MonoBehaviour
         {
             DataGame.SetAllStar(value);
             textAllStar.text = string.Empty + value;
-            MyLib.Bouncing(textAllStar.gameObject, 5);
+            MyLib.Bouncing(textAllStar.gameObject, 5, null);
         }
     }
 

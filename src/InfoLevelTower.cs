@@ -45,7 +45,7 @@ public class InfoLevelTower : MonoBehaviour
         FortressItem.TypeFortress typeFortress = transform.parent.GetComponent<InfoTowerDisplay>().typeTower;
 
         // An unmatched type or a level outside 1..3 leaves titleText as it was.
-        if (typeFortress == FortressItem.TypeFortress.fortressSword)
+        if (typeFortress == FortressItem.TypeFortress.fortressSoldier)
         {
             if (level == 1)
             {

@@ -8,7 +8,7 @@ public class MenuTest
 {
     // Starts the program at the menu as a returning player past the menu's tutorials, with this
     // saved progress.
-    static void Enter(int mapCurrent, int[] stars, Action save = null)
+    internal static void Enter(int mapCurrent, int[] stars, Action save = null)
     {
         Play.Start("Menu"); // a fresh save
         foreach (string tutorial in new[] { "TutorialUpgradeSkillHero", "TutorialPlayGame", "TutorialUpgradeTower", "TutorialOpenShop" })

@@ -118,6 +118,7 @@ public static partial class Scenes
         GameObject boardGetGift = MenuBoard("BoardGetGift", -3), boardSettings = MenuBoard("BoardSettings", -3), boardInfo = MenuBoard("BoardInfo", -3),
             boardWiki = MenuBoard("BoardWiki", -3), boardFeedback = MenuBoard("BoardFeedback", -3), boardFacebook = MenuBoard("BoardFacebook", -3);
 
+        MenuBoards(boardHero, boardUpgradeTower); // MenuBoards.cs
         GameObject boardConfirm = MenuBoard("BoardConfirm", -8);
         Add<BoardConfirm>(boardConfirm, ("textNotice", Tmp("TextNoticeConfirm", boardConfirm, "", 0, 1)),
             ("buttonYes", MenuButton("ButtonYes", boardConfirm, -2, -2)), ("buttonNo", MenuButton("ButtonNo", boardConfirm, 2, -2)));

@@ -118,7 +118,9 @@ namespace UnityEngine
         {
             if (go.isAsset) return;
             List<Component> list = new List<Component>();
-            Walk(go.transform, t => { if (t.gameObject.activeSelf) list.AddRange(t.gameObject.components); });
+            // The object itself and the descendants that follow its state (not those inactive themselves).
+            void Collect(Transform t) { if (t.gameObject != go && !t.gameObject.activeSelf) return; list.AddRange(t.gameObject.components); foreach (Transform child in t.children.ToList()) Collect(child); }
+            Collect(go.transform);
             if (active)
             {
                 if (deferring > 0) pendingAwake.AddRange(list);
