@@ -117,7 +117,13 @@ public class CharacterMove : CharacterBase
 		i = startIndexMove;
 		while (i < listPoint.Count)
 		{
-			i = Mathf.Max(0, i);
+			if (i < 0)
+			{
+				// Back at the start of its road (a charmed enemy walks backwards), it waits there
+				// until it walks forward again.
+				i = 0;
+				yield return new WaitUntil(() => speedMoveFollowRoad > 0);
+			}
 			// Waits without moving while stunned, frozen, attacking, paused or inactive, unless
 			// teleport lets an inactive character keep walking.
 			yield return new WaitUntil(() => CanMoveOnRoad() && speedMoveFollowRoad != 0 && !onAttackOnRoad && (active || teleport));
@@ -158,8 +164,7 @@ public class CharacterMove : CharacterBase
 			{
 				i = 0;
 			}
-			// After a backward walk past index 0, i becomes -1 and the loop ends; it does not
-			// continue on the next pass.
+			// After a backward walk past index 0, i becomes -1: the character waits at the start.
 			i += speedMoveFollowRoad > 0 ? 1 : -1;
 		}
 		// The end callback fires only if the character is still active after the last point.

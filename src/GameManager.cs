@@ -1444,6 +1444,8 @@ public class GameManager : MonoBehaviour
             {
                 additionItemManager = button.GetComponent<AdditionItemManager>();
                 itemAddition = additionItemManager.CreateItem();
+                // An item used at once leaves nothing to drop: its button is let go.
+                if (itemAddition == null) additionItemManager = null;
             }
         }
     }
@@ -1772,6 +1774,7 @@ public class GameManager : MonoBehaviour
             if (!HasUI())
             {
                 itemAddition = additionItemManager.CreateItem();
+                if (itemAddition == null) additionItemManager = null;
             }
             else
             {

@@ -16,7 +16,9 @@ public class ItemBase : MonoBehaviour
         type6,
         type7,
         type8,
-        type9
+        type9,
+        // The free item's own: ItemFree counts it from 0 in every battle.
+        type10
     }
 
     public enum TypeUsedItem

@@ -114,6 +114,7 @@ public static partial class Scenes
         boardFeedback.SetActive(false);
         GameObject boardShop = Art("BoardShop", ui, 0, 0, -5);
         Add<BoardShopInGame>(boardShop, ("tabs", new GameObject[0]), ("buttonClose", Button("ButtonClose", boardShop, 3, 3, -0.1f)));
+        ItemBar(listShowItem, boardShop);
         boardShop.SetActive(false);
         GameObject boardInfoHero = Art("BoardInfoHero", ui, -5, -2, -3);
         Add<BoardInfoHeroInGame>(boardInfoHero, ("avatar", Art("Avatar", boardInfoHero).GetComponentInChildren<SpriteRenderer>()),

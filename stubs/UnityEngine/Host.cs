@@ -118,7 +118,8 @@ namespace UnityEngine
         {
             if (go.isAsset) return;
             List<Component> list = new List<Component>();
-            Walk(go.transform, t => { if (t.gameObject.activeSelf) list.AddRange(t.gameObject.components); });
+            // The object itself (whose activeSelf has just changed) and what is active under it.
+            Walk(go.transform, t => { if (t == go.transform || t.gameObject.activeSelf) list.AddRange(t.gameObject.components); });
             if (active)
             {
                 if (deferring > 0) pendingAwake.AddRange(list);
