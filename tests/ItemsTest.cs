@@ -154,8 +154,11 @@ public class ItemsTest
         Host.Step();
         Assert.NotNull(GameObject.Find("BoardShop"));
         Assert.Equal(new[] { true, false, false, false }, new[] { "Shop1", "Shop2", "Shop3", "Shop4" }.Select(n => GameObject.Find(n) != null));
+        Transform row = UnityEngine.Object.FindObjectsOfType<ItemShopManager>().Single(r => r.infoItemShop.typeItem == T.type2).transform;
+        Assert.Equal(("0", "Drop a bomb on a group of enemies."),
+            (row.Find("TextCount").GetComponent<TMPro.TMP_Text>().text, row.Find("TextInfo").GetComponent<TMPro.TMP_Text>().text));
 
-        DataGame.SetCountItem(T.type2, 5);
+        DataGame.SetCountItem(T.type2, 5); // as a purchase there adds them
         Play.Tap("ButtonClose");
         Assert.Null(GameObject.Find("BoardShop"));
         Assert.Equal("5", Count(T.type2));

@@ -69,7 +69,8 @@ public static partial class Scenes
     }
 
     // The items' part of the battle scene: the free item beside the bar's show button (one more
-    // every few seconds, up to five) and the in-game shop's tabs, one per BoardShop.TypeShop.
+    // every few seconds, up to five) and the in-game shop's tabs, one per BoardShop.TypeShop; the
+    // first, which an item that has run out opens, sells the items as the menu's shop does.
     static void ItemBar(GameObject listShowItem, GameObject boardShop)
     {
         GameObject free = Button("ItemFree", listShowItem, -1.1f, 0.6f);
@@ -80,5 +81,13 @@ public static partial class Scenes
 
         GameObject[] tabs = System.Enum.GetNames(typeof(BoardShop.TypeShop)).Select(n => Art(n, boardShop, 0, 0, -0.05f)).ToArray();
         Set(boardShop.GetComponent<BoardShopInGame>(), ("tabs", tabs));
+        InfoItemShop[] items = ShopGoods.Where(g => g.typeItemShop == InfoItemShop.TypeItemShop.item).ToArray();
+        for (int k = 0; k < items.Length; k++)
+        {
+            GameObject row = Obj("ItemShop" + (k + 1), tabs[0], -6 + 4 * (k % 4), 1.5f - 3 * (k / 4));
+            Add<ItemShopManager>(row, ("infoItemShop", items[k]), ("buttonBuy", Button("ButtonBuy", row, 0, -1)));
+            Add<ItemShopManagerExtra>(row, ("textCount", Tmp("TextCount", row, "", 0.8f, 0.8f)),
+                ("textOwn", Tmp("TextOwn", row, "", 0, 0.8f)), ("info", Tmp("TextInfo", row, "", 0, 0)));
+        }
     }
 }
