@@ -118,10 +118,12 @@ public static partial class Scenes
         GameObject boardGetGift = MenuBoard("BoardGetGift", -3), boardSettings = MenuBoard("BoardSettings", -3), boardInfo = MenuBoard("BoardInfo", -3),
             boardWiki = MenuBoard("BoardWiki", -3), boardFeedback = MenuBoard("BoardFeedback", -3), boardFacebook = MenuBoard("BoardFacebook", -3);
 
+        MenuBoards(boardHero, boardUpgradeTower); // MenuBoards.cs
         GameObject boardConfirm = MenuBoard("BoardConfirm", -8);
         Add<BoardConfirm>(boardConfirm, ("textNotice", Tmp("TextNoticeConfirm", boardConfirm, "", 0, 1)),
             ("buttonYes", MenuButton("ButtonYes", boardConfirm, -2, -2)), ("buttonNo", MenuButton("ButtonNo", boardConfirm, 2, -2)));
         MenuShop(ui, buttons, textGems, boardShop, boardGetGift, boardConfirm.GetComponent<BoardConfirm>());
+        MenuInfo(boardQuest, boardWiki, boardFacebook, boardConfirm.GetComponent<BoardConfirm>(), boardSettings, boardInfo, boardFeedback);
 
         GameObject[] boards = { boardHero, boardSelectHero, popUp, boardUpgradeTower, boardShop, boardGetExp, boardGetGift, boardSettings,
             boardQuest, boardInfo, boardWiki, boardRemovalAds, boardFeedback, boardFacebook, boardConfirm };
