@@ -49,11 +49,12 @@ public static partial class Scenes
 
         // The tower bar (locked until the towers are offered) and the hero's slot.
         GameObject towerBar = Obj("TowerBar", ui, 0, -4.3f);
+        GameObject[] towerSources = { SoldierTower(), CannonTower(), MagicTower(), ArrowTower() };
         AdditionFortressManager[] towers = Enumerable.Range(0, 4).Select(i =>
         {
             GameObject tower = Button("Tower" + (i + 1), towerBar, -2.25f + 1.5f * i, 0);
             return Add<AdditionFortressManager>(tower, ("spriteRenderer", tower.GetComponent<SpriteRenderer>()),
-                ("textCost", Text("TextCost", tower, 0, -0.5f)), ("lockObject", Art("Lock", tower, 0, 0, -0.1f)));
+                ("textCost", Text("TextCost", tower, 0, -0.5f)), ("lockObject", Art("Lock", tower, 0, 0, -0.1f)), ("fortressSource", towerSources[i]));
         }).ToArray();
         BoardWin boardWin = WinBoard(ui, out GameObject boardInfoHeroEndGame);
         HeroManager heroManager = TutorialHeroSlot(ui, boardInfoHeroEndGame, hero);
