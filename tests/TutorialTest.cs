@@ -84,4 +84,103 @@ public class TutorialTest
         Assert.Equal("fortressCannon", Towers("Slot3"));
         Assert.Equal("fortressArrow,fortressCannon", Towers("Slot4"));
     }
+
+    // The battle of a tutorial map as the menu starts it (Easy, every tower open).
+    static void Battle(int map)
+    {
+        GameManager.gameSetup = new GameManager.GameSetup { mapIndex = map, typeLevel = LevelMapManager.TypeLevel.Easy, towerOpen = new[] { true, true, true, true } };
+        Play.Start("GamePlay");
+        UnityEngine.Random.InitState(1);
+        Host.Run(2);
+    }
+
+    static GameObject Slot(int i) { return RoadManager.instance.allFortress.transform.GetChild(i).GetChild(0).gameObject; }
+
+    static string Talk { get { return Scenes.Text("TextTalk"); } }
+
+    // Where the hand stands (it stays on the spot of a tap hint), or null when it is hidden.
+    static Vector2? Hand { get { Host.Step(); return (Vector2?)GameObject.Find("HandTutorial")?.transform.position; } }
+
+    static void HandOn(GameObject target) { Assert.True(Vector2.Distance(target.transform.position, Hand.Value) < 0.01f); }
+
+    static string Locks { get { return string.Concat(Enumerable.Range(1, 4).Select(i => GameObject.Find("Tower" + i).transform.Find("Lock").gameObject.activeSelf ? "L" : "-")); } }
+
+    [Fact]
+    public void Map2TutorialLeadsFromTheTowerToItsUpgradeAndItsSoldiersThenUnlocksTheTowers()
+    {
+        Battle(2);
+        string[] talk = LoadData.textManager.textHeroTalk.talkMap2;
+        Assert.Equal((talk[0], "LLLL", (Vector2?)null), (Talk, Locks, Hand));
+        TapSky();
+        Assert.Equal(talk[1], Talk);
+        HandOn(Slot(0));
+        Host.Tap(Slot(0));
+        HandOn(GameObject.Find("UpgradeItem1"));
+        Play.Tap("UpgradeItem1");
+        Play.Tap("UpgradeItem1");
+        Assert.Equal(talk[2], Talk);
+        Assert.Equal(2, Slot(0).GetComponentInChildren<FortressItem>().countLevel1);
+        HandOn(Slot(0));
+        Host.Tap(Slot(0));
+        HandOn(GameObject.Find("ControlSoldier"));
+        Play.Tap("ControlSoldier");
+        HandOn(GameObject.Find("PosTutorialSoldier"));
+        Host.Press(OnMap(At("PosTutorialSoldier")));
+        Host.Step();
+        Host.Release();
+        Host.Step();
+        Assert.Equal((null, "--L-", (Vector2?)null), (Talk, Locks, Hand));
+        Assert.Equal(3, Slot(1).GetComponentsInChildren<FortressItem>().Length);
+        Until(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Any(e => e.active));
+    }
+
+    [Fact]
+    public void Map3TutorialLeadsToTheUpgradeThenInTheWaveToTheBranchUpgradeThenUnlocksTheTowers()
+    {
+        Battle(3);
+        string[] talk = LoadData.textManager.textHeroTalk.talkMap3;
+        Assert.Equal((talk[0], "LLLL", (Vector2?)null), (Talk, Locks, Hand));
+        TapSky();
+        Assert.Equal(talk[1], Talk);
+        HandOn(Slot(0));
+        Host.Tap(Slot(0));
+        HandOn(GameObject.Find("UpgradeItem1"));
+        Play.Tap("UpgradeItem1");
+        Play.Tap("UpgradeItem1");
+        Assert.Equal((null, (Vector2?)null), (Talk, Hand));
+        Until(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Any(e => e.active) && Talk == talk[2]);
+        Assert.Equal(0, Time.timeScale);
+        HandOn(Slot(0));
+        Host.Tap(Slot(0));
+        HandOn(GameObject.Find("UpgradeItem1"));
+        Play.Tap("UpgradeItem1");
+        HandOn(GameObject.Find("UpgradeExtra1"));
+        Play.Tap("UpgradeExtra1");
+        Assert.Equal((null, "--L-", (Vector2?)null, 1f), (Talk, Locks, Hand, Time.timeScale));
+        Assert.Equal(1, Slot(0).GetComponentInChildren<FortressItem>().countLevel2);
+    }
+
+    [Fact]
+    public void Map4TutorialPausesWhenTheHellFireIsChargedAndEnemiesCrowdATowerUntilItIsDroppedThere()
+    {
+        Battle(4);
+        for (int frame = 0; frame < 60 * 150 && Time.timeScale > 0; frame++)
+        {
+            Host.Step();
+            ButtonNextWave next = UnityEngine.Object.FindObjectOfType<ButtonNextWave>();
+            if (next != null && AdditionHellFireManager.canGetHellFire) { Host.Tap(next.gameObject); Host.Tap(next.gameObject); }
+        }
+        Assert.Equal(0, Time.timeScale);
+        // The hand runs from the hell fire to the tower (seen when the game paused) where it is to go.
+        Vector2[] slots = { OnMap(Slot(0).transform.position), OnMap(Slot(1).transform.position) };
+        Vector2 start = Hand.Value, end = start;
+        for (int frame = 0; frame < 120; frame++) if (Vector2.Distance(Hand.Value, start) > Vector2.Distance(end, start)) end = Hand.Value;
+        Assert.True(Vector2.Distance(start, At("HellFire")) < 0.01f);
+        Vector2 pointed = ObjectManager.instance.cameraUI.WorldToScreenPoint(end);
+        int slot = Vector2.Distance(slots[0], pointed) < Vector2.Distance(slots[1], pointed) ? 0 : 1;
+        Assert.True(Vector2.Distance(slots[slot], pointed) < 1);
+        Drag(Host.ScreenPointOf(GameObject.Find("HellFire")), OnMap(Slot(slot).transform.position + new Vector3(0, 0.3f)));
+        Assert.Equal((1f, (Vector2?)null), (Time.timeScale, Hand));
+        Assert.True(Slot(slot).GetComponentInChildren<FortressItem>().isHellFire);
+    }
 }

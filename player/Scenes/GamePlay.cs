@@ -202,7 +202,7 @@ public static partial class Scenes
     static UpgradeManager UpgradePanel(GameObject uiPopup, GameObject uiHero)
     {
         GameObject panel = Obj("UpgradeObject", uiPopup, 0, 0, -30);
-        GameObject extra = Obj("UpgradeExtra", panel, 0, 1.2f);
+        GameObject extra = Obj("UpgradeExtra", panel, -1, 0.6f); // on the first upgrade button, which opens it there
         GameObject[] extras = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
