@@ -115,6 +115,7 @@ public static partial class Scenes
         boardFeedback.SetActive(false);
         GameObject boardShop = Art("BoardShop", ui, 0, 0, -5);
         Add<BoardShopInGame>(boardShop, ("tabs", new GameObject[0]), ("buttonClose", Button("ButtonClose", boardShop, 3, 3, -0.1f)));
+        ItemBar(listShowItem, boardShop);
         boardShop.SetActive(false);
         GameObject boardInfoHero = Art("BoardInfoHero", ui, -5, -2, -3);
         Add<BoardInfoHeroInGame>(boardInfoHero, ("avatar", Art("Avatar", boardInfoHero).GetComponentInChildren<SpriteRenderer>()),
@@ -157,7 +158,7 @@ public static partial class Scenes
             ("circleSpr", Art("Circle", heroDirection).GetComponentInChildren<SpriteRenderer>()));
         GameObject boder = Art("BoderHero", null, 0, 0, 5);
         boder.SetActive(false);
-        Add<ControlHero>(Obj("ControlHero"), ("boder", boder), ("boardInfoHeroInGame", boardInfoHero.GetComponent<BoardInfoHeroInGame>()),
+        ControlHero controlHero = Add<ControlHero>(Obj("ControlHero"), ("boder", boder), ("boardInfoHeroInGame", boardInfoHero.GetComponent<BoardInfoHeroInGame>()),
             ("allSkillHero", new HeroSkillButton[0]), ("heroDirection", heroDirection), ("arrowMoveSource", Effect("ArrowMove")));
 
         Add<GameManager>(Obj("GameManager"), ("textMoney", textMoney), ("textHealthy", textHealthy), ("textWave", textWave),
@@ -169,6 +170,7 @@ public static partial class Scenes
             ("nextWaveSource", nextWaveSource), ("canvas", waveButtons.transform), ("allTower", allTower), ("allTowerPopup", allTowerPopup),
             ("hintRoadSource", hintRoadSource), ("listShowItem", listShowItem), ("lockItem", lockItem));
 
+        HeroSlots(ui, controlHero, boardWin, boardInfoHeroEndGame);
         LoadingDoor(ui);
     }
 
@@ -200,7 +202,7 @@ public static partial class Scenes
     static UpgradeManager UpgradePanel(GameObject uiPopup, GameObject uiHero)
     {
         GameObject panel = Obj("UpgradeObject", uiPopup, 0, 0, -30);
-        GameObject extra = Obj("UpgradeExtra", panel, 0, 1.2f);
+        GameObject extra = Obj("UpgradeExtra", panel, -1, 0.6f); // on the first upgrade button, which opens it there
         GameObject[] extras = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
