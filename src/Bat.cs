@@ -20,10 +20,10 @@ public class Bat : MonoBehaviour
 
     private IEnumerator FlyControl(GameObject rival, LayerMask layerRival)
     {
-        Vector3 target = rival.transform.position;
+        Vector3 target = rival ? rival.transform.position : transform.position;
         while (true)
         {
-            if (rival.activeInHierarchy && rival.GetComponent<CharacterBase>().active)
+            if (rival && rival.activeInHierarchy && rival.GetComponent<CharacterBase>().active)
             {
                 target = rival.GetComponent<CharacterBase>().GetBodyPosition();
             }
