@@ -64,18 +64,25 @@ public static partial class Scenes
         return new SkeletonDataAsset(data);
     }
 
+    // What every character has: on its layer, a collider, the body that holds the skeleton, a blood bar.
+    static GameObject Character(string name, string layer, out GameObject body, out GameObject bar)
+    {
+        GameObject go = Obj(name);
+        go.layer = LayerMask.NameToLayer(layer);
+        BoxCollider2D col = go.AddComponent<BoxCollider2D>();
+        col.offset = new Vector2(0, 0.3f);
+        col.size = new Vector2(0.5f, 0.6f);
+        body = Obj("Body", go);
+        bar = Obj("BloodBar", Obj("Blood", go, 0, 0.8f, -0.1f));
+        bar.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("BloodBar");
+        return go;
+    }
+
     // A character of the enemies' side: collider, body with the skeleton, blood bar, hit and slow
     // effects, the walker's states, and its picture for the wave board.
     static T Enemy<T>(string name, EnemyBase.TypeEnemy type, SkeletonDataAsset skeleton, params (string, object)[] fields) where T : EnemyBase
     {
-        GameObject go = Obj(name);
-        go.layer = LayerMask.NameToLayer("Enemy");
-        BoxCollider2D col = go.AddComponent<BoxCollider2D>();
-        col.offset = new Vector2(0, 0.3f);
-        col.size = new Vector2(0.5f, 0.6f);
-        GameObject body = Obj("Body", go);
-        GameObject bar = Obj("BloodBar", Obj("Blood", go, 0, 0.8f, -0.1f));
-        bar.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("BloodBar");
+        GameObject go = Character(name, "Enemy", out GameObject body, out GameObject bar);
         T enemy = Add<T>(go, ("typeEnemy", type), ("body", body), ("bloodBar", bar),
             ("skeletonAnimation", Add<SkeletonAnimation>(body, ("skeletonDataAsset", skeleton))),
             ("effectOnHitSource", new[] { Effect("EffectHit") }), ("slowEffectSource", Effect("EffectSlow")),

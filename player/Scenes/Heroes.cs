@@ -84,14 +84,7 @@ public static partial class Scenes
     // bar, range circle, hit and slow effects, the skill's icon, and its stats' states.
     static T Hero<T>(string name, ArmyBase.TypeArmy type, ArmyBase.TypeAttack attack, SkeletonDataAsset skeleton, params (string, object)[] fields) where T : Hero
     {
-        GameObject go = Obj(name);
-        go.layer = LayerMask.NameToLayer("Hero");
-        BoxCollider2D col = go.AddComponent<BoxCollider2D>();
-        col.offset = new Vector2(0, 0.3f);
-        col.size = new Vector2(0.5f, 0.6f);
-        GameObject body = Obj("Body", go);
-        GameObject bar = Obj("BloodBar", Obj("Blood", go, 0, 0.8f, -0.1f));
-        bar.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("BloodBar");
+        GameObject go = Character(name, "Hero", out GameObject body, out GameObject bar);
         GameObject ranger = Obj("Ranger", go, 0, 0, 0.1f);
         ranger.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("Ranger");
         Add<SkillHeroManager>(go, ("iconSkill", Sprite.Blank("Skill" + name)));
@@ -103,6 +96,20 @@ public static partial class Scenes
             ("stateAttack2", "attack2"), ("stateAttack3", "attack3"), ("eventAttack", "attack"));
         Set(hero, fields);
         return hero;
+    }
+
+    // A hero's row on the board of the heroes' experience after a win.
+    static PropertiesHeroEndGame HeroEndGameRow(GameObject boardInfoHeroEndGame, int i)
+    {
+        GameObject row = Obj("PropertiesHero" + (i + 1), boardInfoHeroEndGame, 0, 0, -0.1f);
+        GameObject effect = Art("EffectExp", row);
+        effect.SetActive(false);
+        PropertiesHeroEndGame properties = Add<PropertiesHeroEndGame>(row, ("expBar", Art("ExpBar", row, 0, -1)), ("effect", effect),
+            ("textCountExp", Text("TextCountExp", row, 0, -1.3f)), ("textCountLevel", Text("TextCountLevel", row, 0.6f, 0.6f)),
+            ("textName", Text("TextNameHero", row, 0, 0.9f)), ("avatar", Obj("Avatar", row).AddComponent<SpriteRenderer>()),
+            ("shadowSource", Effect("ShadowHero")));
+        row.SetActive(false);
+        return properties;
     }
 
     static Transform Point(Component owner, float x, float y)
@@ -134,14 +141,7 @@ public static partial class Scenes
             GameObject boderSkill = Art("BoderSkill", skill, 0, 0, -0.1f);
             boderSkill.SetActive(false);
             skills[i] = Add<HeroSkillButton>(skill, ("spriteIcon", skill.GetComponent<SpriteRenderer>()), ("boderSkill", boderSkill));
-            GameObject row = Obj("PropertiesHero" + (i + 1), boardInfoHeroEndGame, 0, 0, -0.1f);
-            GameObject effect = Art("EffectExp", row);
-            effect.SetActive(false);
-            PropertiesHeroEndGame properties = Add<PropertiesHeroEndGame>(row, ("expBar", Art("ExpBar", row, 0, -1)), ("effect", effect),
-                ("textCountExp", Text("TextCountExp", row, 0, -1.3f)), ("textCountLevel", Text("TextCountLevel", row, 0.6f, 0.6f)),
-                ("textName", Text("TextNameHero", row, 0, 0.9f)), ("avatar", Obj("Avatar", row).AddComponent<SpriteRenderer>()),
-                ("shadowSource", Effect("ShadowHero")));
-            row.SetActive(false);
+            PropertiesHeroEndGame properties = HeroEndGameRow(boardInfoHeroEndGame, i);
             slots[i] = Add<HeroManager>(slot, ("indexHeroManager", i), ("avatar", Obj("Avatar", slot).AddComponent<SpriteRenderer>()),
                 ("bloodBar", bar), ("textCountReborn", Text("TextCountReborn", slot, 0, 0)), ("mask", Obj("Mask", skill, 0, 0, -0.05f).AddComponent<Image>()),
                 ("skillHero", skill), ("propertiesHeroEndGame", properties));

@@ -109,14 +109,7 @@ public static partial class Scenes
         GameObject bar = Obj("BloodBar", slot, 0, -0.55f, -0.1f);
         bar.AddComponent<SpriteRenderer>().sprite = Sprite.Blank("BloodBarHero");
         GameObject skill = Button("SkillHero1", slot, 0, 1.1f);
-        GameObject row = Obj("PropertiesHero1", boardInfoHeroEndGame, 0, 0, -0.1f);
-        GameObject effect = Art("EffectExp", row);
-        effect.SetActive(false);
-        PropertiesHeroEndGame properties = Add<PropertiesHeroEndGame>(row, ("expBar", Art("ExpBar", row, 0, -1)), ("effect", effect),
-            ("textCountExp", Text("TextCountExp", row, 0, -1.3f)), ("textCountLevel", Text("TextCountLevel", row, 0.6f, 0.6f)),
-            ("textName", Text("TextNameHero", row, 0, 0.9f)), ("avatar", Obj("Avatar", row).AddComponent<SpriteRenderer>()),
-            ("shadowSource", Effect("ShadowHero")));
-        row.SetActive(false);
+        PropertiesHeroEndGame properties = HeroEndGameRow(boardInfoHeroEndGame, 0);
         SpriteRenderer avatar = Obj("Avatar", slot).AddComponent<SpriteRenderer>();
         avatar.sprite = Resources.Load<Sprite>("Hero/AvatarHeroArrow");
         HeroManager heroManager = Add<HeroManager>(slot, ("avatar", avatar), ("bloodBar", bar), ("textCountReborn", Text("TextCountReborn", slot, 0, 0)),
