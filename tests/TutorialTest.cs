@@ -105,11 +105,9 @@ public class TutorialTest
 
     static string Locks { get { return string.Concat(Enumerable.Range(1, 4).Select(i => GameObject.Find("Tower" + i).transform.Find("Lock").gameObject.activeSelf ? "L" : "-")); } }
 
-    [Fact]
-    public void Map2TutorialLeadsFromTheTowerToItsUpgradeAndItsSoldiersThenUnlocksTheTowers()
+    // Maps 2 and 3 begin alike: the hero talks, then the hand leads to the first tower and its upgrade.
+    static void TalkThenUpgradeTheFirstTower(string[] talk)
     {
-        Battle(2);
-        string[] talk = LoadData.textManager.textHeroTalk.talkMap2;
         Assert.Equal((talk[0], "LLLL", (Vector2?)null), (Talk, Locks, Hand));
         TapSky();
         Assert.Equal(talk[1], Talk);
@@ -118,6 +116,14 @@ public class TutorialTest
         HandOn(GameObject.Find("UpgradeItem1"));
         Play.Tap("UpgradeItem1");
         Play.Tap("UpgradeItem1");
+    }
+
+    [Fact]
+    public void Map2TutorialLeadsFromTheTowerToItsUpgradeAndItsSoldiersThenUnlocksTheTowers()
+    {
+        Battle(2);
+        string[] talk = LoadData.textManager.textHeroTalk.talkMap2;
+        TalkThenUpgradeTheFirstTower(talk);
         Assert.Equal(talk[2], Talk);
         Assert.Equal(2, Slot(0).GetComponentInChildren<FortressItem>().countLevel1);
         HandOn(Slot(0));
@@ -139,14 +145,7 @@ public class TutorialTest
     {
         Battle(3);
         string[] talk = LoadData.textManager.textHeroTalk.talkMap3;
-        Assert.Equal((talk[0], "LLLL", (Vector2?)null), (Talk, Locks, Hand));
-        TapSky();
-        Assert.Equal(talk[1], Talk);
-        HandOn(Slot(0));
-        Host.Tap(Slot(0));
-        HandOn(GameObject.Find("UpgradeItem1"));
-        Play.Tap("UpgradeItem1");
-        Play.Tap("UpgradeItem1");
+        TalkThenUpgradeTheFirstTower(talk);
         Assert.Equal((null, (Vector2?)null), (Talk, Hand));
         Until(() => UnityEngine.Object.FindObjectsOfType<Enemy>().Any(e => e.active) && Talk == talk[2]);
         Assert.Equal(0, Time.timeScale);
