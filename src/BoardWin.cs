@@ -139,6 +139,11 @@ public class BoardWin : MonoBehaviour
         {
             UIManager.instance.TurnOnBoardFeedback();
         }
+        if (button == buttonTotal.buttonContinue)
+        {
+            Time.timeScale = 1;
+            Loading.LoadScene("Menu");
+        }
     }
 
 
@@ -187,6 +192,7 @@ public class BoardWin : MonoBehaviour
         public GameObject buttonReplay;
         public GameObject buttonHome;
         public GameObject buttonFeedback;
+        public GameObject buttonContinue;
     }
 
     [System.Serializable]

@@ -136,9 +136,13 @@ public class HeroesTest
     }
 
     [Fact]
-    public void AfterAWinHomeShowsAndSavesEachHerosExperienceAndItsLevelRises()
+    public void AfterAWinHomeShowsAndSavesEachHerosExperienceItsLevelRisesAndTheBoardLeadsToTheMenu()
     {
-        Battle(new[] { ArmyBase.TypeArmy.heroArrow, ArmyBase.TypeArmy.heroKnight }, () => DataHero.SetExpAcc(ArmyBase.TypeArmy.heroKnight, 100));
+        Battle(new[] { ArmyBase.TypeArmy.heroArrow, ArmyBase.TypeArmy.heroKnight }, () =>
+        {
+            DataHero.SetExpAcc(ArmyBase.TypeArmy.heroKnight, 100);
+            DataGame.SetMapCurrent(5);
+        });
         for (int second = 0; second < 300 && GameObject.Find("BoardWin") == null; second++) Host.Run(1);
         Assert.NotNull(GameObject.Find("BoardWin"));
         int gain = GameObject.Find("HeroSlot2").GetComponent<HeroManager>().expHeroAcc;
@@ -151,6 +155,12 @@ public class HeroesTest
         Assert.Equal(("1", (100 + gain - 101) + "/128"), (Text("PropertiesHero2", "TextCountLevel"), Text("PropertiesHero2", "TextCountExp")));
         Assert.Equal(100 + gain, DataHero.GetExpAcc(ArmyBase.TypeArmy.heroKnight));
         Assert.Equal(1, DataArmy.GetLevel(ArmyBase.TypeArmy.heroKnight));
+
+        Play.Tap("ButtonContinue");
+        Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu");
+        Host.Step();
+        Assert.True(DataGame.GetStar(4) > 0);
+        Assert.Equal(("" + DataGame.GetStar(4), 1f), (Scenes.Text("TextStar"), Time.timeScale));
     }
 
     [Fact]

@@ -27,7 +27,7 @@ public static partial class Scenes
         cameraUI.depth = 1;
 
         // The top bar: money, lives (and the extra life for a video), wave and enemy counters,
-        // speed and pause.
+        // settings, speed and pause.
         TextMesh textMoney = Text("TextMoney", ui, -7.5f, 4.4f);
         TextMesh textHealthy = Text("TextHealthy", ui, -5.5f, 4.4f);
         GameObject buttonGetHealthy = Button("ButtonGetHealthy", ui, -5.5f, 3.5f);
@@ -36,6 +36,7 @@ public static partial class Scenes
         TextMesh textWave = Text("TextWave", boardWave, -3, 4.4f);
         TextMesh textCountEnemy = Text("TextCountEnemy", boardWave, -0.5f, 4.4f);
         TextMesh textCountMap = Text("TextCountMap", ui, 2, 4.4f);
+        GameObject buttonSettings = Button("ButtonSettings", ui, 5.2f, 4.4f);
         GameObject buttonSpeed = Button("ButtonChangeSpeedGame", ui, 6.5f, 4.4f);
         GameObject buttonPause = Button("ButtonPause", ui, 7.8f, 4.4f);
 
@@ -102,16 +103,23 @@ public static partial class Scenes
             return Add<AdditionItemManager>(item).gameObject;
         });
 
-        // The boards: win, lose (its home button leaves to the menu), settings, the shop, the
-        // selected hero, the heroes' experience at the end, and the tutorials' hand and talk.
-        BoardWin boardWin = WinBoard(ui, out GameObject boardInfoHeroEndGame);
+        // The boards: win, lose (its home button leaves to the menu), settings (Resume closes it),
+        // feedback, the shop, the selected hero, the heroes' experience at the end, and the
+        // tutorials' hand and talk.
+        BoardWin boardWin = WinBoard(ui, out GameObject boardInfoHeroEndGame, feedback: true);
         GameObject boardLose = Art("BoardLose", ui, 0, 0, -5);
         GameObject buttonContinueHome = Button("ButtonContinueHome", boardLose, 0, -2, -0.1f);
         Tmp("NameButtonHomeLose", buttonContinueHome, LoadData.textManager.textBoardGameOver.nameButtonHomeLose);
         boardLose.SetActive(false);
-        GameObject boardSettings = Add<BoardManager>(Art("BoardSettings", ui, 0, 0, -5)).gameObject;
+        GameObject boardSettings = Art("BoardSettings", ui, 0, 0, -5);
+        boardSettings.AddComponent<BoxCollider2D>().size = new Vector2(17.78f, 10f); // takes the taps meant for the map
+        Tmp("NameBoardSettings", boardSettings, LoadData.textManager.textBoardSettingsInGame.nameBoard, 0, 2);
+        GameObject buttonResume = Button("ButtonResume", boardSettings, 0, -1, -0.1f);
+        Tmp("NameButtonResume", buttonResume, LoadData.textManager.textBoardSettingsInGame.nameButtonResume);
+        Add<BoardManager>(boardSettings, ("buttonExit", buttonResume));
         boardSettings.SetActive(false);
-        GameObject boardFeedback = Add<BoardManager>(Art("BoardFeedback", ui, 0, 0, -6)).gameObject;
+        GameObject boardFeedback = Art("BoardFeedback", ui, 0, 0, -6);
+        Add<BoardManager>(boardFeedback, ("buttonExit", Button("ButtonExitFeedback", boardFeedback, 3, 3, -0.1f)));
         boardFeedback.SetActive(false);
         GameObject boardShop = Art("BoardShop", ui, 0, 0, -5);
         Add<BoardShopInGame>(boardShop, ("tabs", new GameObject[0]), ("buttonClose", Button("ButtonClose", boardShop, 3, 3, -0.1f)));
@@ -149,7 +157,7 @@ public static partial class Scenes
             ("effectUpgradeSource", Effect("EffectUpgrade")), ("shockWaveObjSource", Effect("ShockWave")), ("layerUI", (LayerMask)LayerMask.GetMask("UI")));
 
         UIManager uiManager = Add<UIManager>(Obj("UIManager"), ("boardSettings", boardSettings), ("hand", hand), ("boardFeedback", boardFeedback));
-        Nested(uiManager, "buttonTotal", ("buttonPause", buttonPause), ("buttonChangeSpeedGame", buttonSpeed), ("buttonContinueHome", buttonContinueHome));
+        Nested(uiManager, "buttonTotal", ("buttonPause", buttonPause), ("buttonSettings", buttonSettings), ("buttonChangeSpeedGame", buttonSpeed), ("buttonContinueHome", buttonContinueHome));
         Nested(uiManager, "stateButtonSpeed", ("defaultState", Sprite.Blank("Speed1")), ("x2State", Sprite.Blank("Speed2")));
 
         GameObject heroDirection = Obj("HeroDirection", null, 0, 0, 4.5f);
@@ -175,8 +183,9 @@ public static partial class Scenes
     }
 
     // The win board: the stars, Replay and Home (Home shows the heroes' experience first when there
-    // are heroes), and the first-time bonus: gems, elixir and items.
-    static BoardWin WinBoard(GameObject ui, out GameObject boardInfoHeroEndGame)
+    // are heroes, whose board leads on to the menu), the feedback button where the scene has the
+    // feedback board, and the first-time bonus: gems, elixir and items.
+    static BoardWin WinBoard(GameObject ui, out GameObject boardInfoHeroEndGame, bool feedback = false)
     {
         GameObject board = Art("BoardWin", ui, 0, 0, -5);
         GameObject[] stars = Enumerable.Range(0, 5).Select(i => Art("Star" + (i + 1), board, -2 + i, 1.5f, -0.1f)).ToArray();
@@ -189,10 +198,13 @@ public static partial class Scenes
             return Add<BonusObject>(b, ("textCount", Tmp("TextCount", b, "", 0, -0.4f)), ("icon", b.AddComponent<SpriteRenderer>()));
         }).ToArray();
         boardInfoHeroEndGame = Add<BoardManager>(Art("BoardInfoHeroEndGame", ui, 0, 0, -6)).gameObject;
+        GameObject buttonContinue = Button("ButtonContinue", boardInfoHeroEndGame, 0, -3, -0.1f);
+        Tmp("NameButtonContinue", buttonContinue, LoadData.textManager.textBoardGameOver.nameButtonHome);
         boardInfoHeroEndGame.SetActive(false);
         BoardWin boardWin = Add<BoardWin>(board, ("stars", stars), ("bonusGems", bonusObjects[0]), ("bonusElixir", bonusObjects[1]),
             ("bonusItem", bonusObjects[2]), ("boardInfoHeroEndGame", boardInfoHeroEndGame), ("heroManager", new HeroManager[0]));
-        Nested(boardWin, "buttonTotal", ("buttonReplay", replay), ("buttonHome", home));
+        Nested(boardWin, "buttonTotal", ("buttonReplay", replay), ("buttonHome", home), ("buttonContinue", buttonContinue),
+            ("buttonFeedback", feedback ? Button("ButtonFeedback", board, 0, -3.5f, -0.1f) : null));
         Nested(boardWin, "nameTotal", ("nameButtonHome", Tmp("NameButtonHome", home)), ("nameButtonReplay", Tmp("NameButtonReplay", replay)));
         board.SetActive(false);
         return boardWin;

@@ -111,10 +111,12 @@ public static partial class Scenes
         Add<BoardShop>(boardShop, ("shops", shops));
         GameObject boardGetExp = MenuBoard("BoardGetExp", -3);
         Add<MyGame.BoardGetExp>(boardGetExp);
+        Set(boardGetExp.GetComponent<BoardManager>(), ("buttonExit", MenuButton("ButtonExitGetExp", boardGetExp, 7.5f, 4)));
         GameObject boardQuest = MenuBoard("BoardQuest", -3);
         Add<BoardQuest.BoardQuest>(boardQuest, ("itemQuests", new ItemQuest[0]));
         GameObject boardRemovalAds = MenuBoard("BoardRemovalAds", -3);
         Add<MyGame.BoardRemovalAds>(boardRemovalAds, ("buttonOpenBoard", buttons["ButtonRemoveAds"]));
+        Set(boardRemovalAds.GetComponent<BoardManager>(), ("buttonExit", MenuButton("ButtonExitRemoveAds", boardRemovalAds, 7.5f, 4)));
         GameObject boardGetGift = MenuBoard("BoardGetGift", -3), boardSettings = MenuBoard("BoardSettings", -3), boardInfo = MenuBoard("BoardInfo", -3),
             boardWiki = MenuBoard("BoardWiki", -3), boardFeedback = MenuBoard("BoardFeedback", -3), boardFacebook = MenuBoard("BoardFacebook", -3);
 

@@ -50,8 +50,8 @@ public static partial class Scenes
         Add<BE.BonusEffect>(Obj("BonusEffect", null, 0, 0, -9), ("speedSeed", new BE.BonusEffect.DualValue { value1 = 8, value2 = 12 }),
             ("size", new BE.BonusEffect.DualValue { value1 = 0.3f, value2 = 0.5f }));
 
-        // The gift board: a needle that spins to one of the prizes set round it, its button, and the
-        // free-spin timer (saved under TimeSpin) with its notice on the Gift button.
+        // The gift board: a needle that spins to one of the prizes set round it, its button, the exit
+        // and the free-spin timer (saved under TimeSpin) with its notice on the Gift button.
         GameObject wheel = Obj("Wheel", boardGetGift, 0, 0.5f);
         Add<LuckySpine>(wheel, ("spine", MenuSprite("Needle", wheel, 0, 0, -0.2f).transform));
         (SpinItem.TypeItemSpin type, ItemBase.TypeItem item, int count)[] prizes =
@@ -70,6 +70,7 @@ public static partial class Scenes
             MenuSprite("Avatar", prize, 0, 0);
         }
         MenuButton("ButtonSpin", boardGetGift, 0, -3.5f);
+        Set(boardGetGift.GetComponent<BoardManager>(), ("buttonExit", MenuButton("ButtonExitGift", boardGetGift, 7.5f, 4)));
         GameObject countTimeSpin = Obj("CountTimeSpin", boardGetGift, 0, -2.5f);
         Add<CountDownTime>(countTimeSpin, ("keySaveTime", "TimeSpin"));
         Add<CountTimeSpin>(countTimeSpin, ("textCountTime", Tmp("TextCountTimeSpin", countTimeSpin)),

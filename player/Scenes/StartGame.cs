@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The title screen: the play, language, info, music and sound buttons, the two boards, the
-    // first-run fake loading bar and the door of the loading screen.
+    // The title screen: the play, language, info, music and sound buttons, the two boards with their
+    // exits, the first-run fake loading bar and the door of the loading screen.
     static void StartGame()
     {
         MainCamera();
@@ -19,8 +19,9 @@ public static partial class Scenes
         GameObject muteMusic = Obj("MuteMusic", Add<BoxCollider2D>(Obj("ButtonMusic", ui, 4, 4)).gameObject);
         GameObject muteSound = Obj("MuteSound", Add<BoxCollider2D>(Obj("ButtonSound", ui, 6, 4)).gameObject);
 
-        GameObject boardLanguage = Add<BoardManager>(Obj("BoardLanguage", null, 0, 0, -1)).gameObject;
-        GameObject boardInfo = Add<BoardManager>(Obj("BoardInfo", null, 0, 0, -1)).gameObject;
+        GameObject boardLanguage = Obj("BoardLanguage", null, 0, 0, -1), boardInfo = Obj("BoardInfo", null, 0, 0, -1);
+        Add<BoardManager>(boardLanguage, ("buttonExit", Add<BoxCollider2D>(Obj("ButtonExitLanguage", boardLanguage, 7.5f, 4)).gameObject));
+        Add<BoardManager>(boardInfo, ("buttonExit", Add<BoxCollider2D>(Obj("ButtonExitInfo", boardInfo, 7.5f, 3)).gameObject));
         Add<VersionPopup>(Add<TextMesh>(Obj("TextVersion", boardInfo)).gameObject);
         boardLanguage.SetActive(false);
         boardInfo.SetActive(false);
