@@ -129,5 +129,13 @@ public class HeroNecromancer : Hero {
 
     void HeroAttackSkill()
     {
+        // Every rival within the hero's range takes damage × (2 + skill4 level) / 2 ×
+        // arrXDamageSkill[0], the entry that no other hero reads.
+        int level = DataHero.GetLevelSkill(typeArmy, DataHero.TypeSkill.skill4);
+        Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, ranger, layerRival);
+        for (int i = 0; i < cols.Length; i++)
+        {
+            cols[i].GetComponent<CharacterBase>().Hit(damage * (2 + level) / 2f * DataBalance.arrXDamageSkill[0], gameObject);
+        }
     }
 }

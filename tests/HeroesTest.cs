@@ -5,10 +5,10 @@ using Xunit;
 
 public class HeroesTest
 {
-    // Map 5 with the given team (saved values written first); waits until the heroes stand at their flags.
-    static void Battle(ArmyBase.TypeArmy[] team, System.Action save = null)
+    // Map 5 (Easy unless told) with the given team (saved values written first); waits until the heroes stand at their flags.
+    static void Battle(ArmyBase.TypeArmy[] team, System.Action save = null, LevelMapManager.TypeLevel typeLevel = LevelMapManager.TypeLevel.Easy)
     {
-        GameManager.gameSetup = new GameManager.GameSetup { mapIndex = 5, typeLevel = LevelMapManager.TypeLevel.Easy,
+        GameManager.gameSetup = new GameManager.GameSetup { mapIndex = 5, typeLevel = typeLevel,
             towerOpen = new[] { true, true, true, true }, listTypeHero = team.ToList() };
         Play.Start("GamePlay");
         Random.InitState(1);
@@ -109,7 +109,6 @@ public class HeroesTest
     [InlineData(ArmyBase.TypeArmy.heroPurpleDemon)]
     [InlineData(ArmyBase.TypeArmy.heroAntelope)]
     [InlineData(ArmyBase.TypeArmy.heroPig)]
-    [InlineData(ArmyBase.TypeArmy.heroNecromancer)]
     public void EachSkillActsThenItsButtonCoolsDownForTheHerosTimeSkill(ArmyBase.TypeArmy type)
     {
         Battle(new[] { type });
@@ -120,19 +119,34 @@ public class HeroesTest
         Vector3 from = enemy.transform.position;
         Play.Tap("SkillHero1");
         TapMap(enemy.transform.position + (enemy.transform.position - from) * 45); // where it walks in 1.5 s
-        string cast = hero.skeletonAnimation.AnimationState.GetCurrent(4)?.Animation.Name;
         Host.Run(3);
         switch (type)
         {
             case ArmyBase.TypeArmy.heroAntelope: Assert.True(hero.transform.Find("Shield").gameObject.activeSelf); break;
             case ArmyBase.TypeArmy.heroPig: Assert.Equal((1.5f, 3600), (hero.transform.localScale.x, Mathf.RoundToInt(hero.damage))); break;
-            case ArmyBase.TypeArmy.heroNecromancer: Assert.Equal("skill", cast); break; // its HeroAttackSkill does nothing more
             default: Assert.True(enemy.Hp < enemy.MaxHp); break;
         }
         Image mask = GameObject.Find("SkillHero1").GetComponentInChildren<Image>();
         float before = mask.fillAmount;
         Host.Run(1);
         Assert.Equal(1 / DataArmy.GetInfo(type).timeSkill, before - mask.fillAmount, 0.0001);
+    }
+
+    [Fact]
+    public void TheNecromancersSkillHurtsEachEnemyInHisRangeThenWaitsForItsCooldown()
+    {
+        Battle(new[] { ArmyBase.TypeArmy.heroNecromancer }, null, LevelMapManager.TypeLevel.Hard);
+        Hero hero = HeroOf(ArmyBase.TypeArmy.heroNecromancer);
+        System.Func<EnemyBase[]> near = () => Object.FindObjectsOfType<EnemyBase>().Where(e => e.Hp == e.MaxHp && Vector2.Distance(e.transform.position, hero.transform.position) < hero.ranger).ToArray();
+        Until(() => near().Length == 2);
+        EnemyBase[] enemies = near();
+        Play.Tap("SkillHero1");
+        Host.Run(1);
+        // At skill4 level 0 each takes damage × (2 + 0) / 2 × arrXDamageSkill[0] (1).
+        Assert.All(enemies, e => Assert.Equal(e.MaxHp - hero.damage, e.Hp));
+        Play.Tap("SkillHero1");
+        Assert.Null(hero.skeletonAnimation.AnimationState.GetCurrent(4));
+        Assert.False(hero.heroManager.ActiveSkill);
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public static partial class Scenes
             GameObject fireBall = Host.Prefab(null, () => Add<FireBallHeroNecromancer>(Art("FireBallHeroNecromancer"),
                 ("effectSource", Effect("EffectFireBall"))).gameObject);
             HeroNecromancer hero = Hero<HeroNecromancer>("HeroNecromancer", ArmyBase.TypeArmy.heroNecromancer, ArmyBase.TypeAttack.ranged,
-                Skeleton(HeroStates.Append("skill")), ("stateSkill", "skill"), ("fireBallSource", fireBall), ("ranger", 1.2f));
+                Skeleton(HeroStates.Append("skill"), ("skill", "attack")), ("stateSkill", "skill"), ("fireBallSource", fireBall), ("ranger", 1.2f));
             return With(hero, ("positionAttackSkill3", Point(hero, 0.3f, 0.6f)));
         });
     }
