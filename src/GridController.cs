@@ -11,87 +11,86 @@ public class GridController
 {
     const float sizeCell = 0.2f;
     const float margin = 2f;
+    static int minX, minY, countX, countY;
+    static int[] walls; // per cell: 0 not looked at yet, 1 free, 2 wall
 
     public static List<Vector3> GetLisPosMove(Vector3 start, Vector3 end)
     {
-        if (IsWall(end))
+        if (MyLib.GetTypeOnPosition<Wall>(end) != null)
             return null;
-        float minX = Mathf.Min(start.x, end.x) - margin, maxX = Mathf.Max(start.x, end.x) + margin;
-        float minY = Mathf.Min(start.y, end.y) - margin, maxY = Mathf.Max(start.y, end.y) + margin;
+        Bounds bounds = new Bounds(start, Vector3.zero);
         GameObject background = GameObject.FindGameObjectWithTag("Background");
         if (background != null && background.GetComponent<Collider2D>() != null)
-        {
-            Bounds bounds = background.GetComponent<Collider2D>().bounds;
-            minX = Mathf.Min(minX, bounds.min.x); maxX = Mathf.Max(maxX, bounds.max.x);
-            minY = Mathf.Min(minY, bounds.min.y); maxY = Mathf.Max(maxY, bounds.max.y);
-        }
-        (int, int) from = ToCell(start), to = ToCell(end);
-        (int, int) low = ToCell(new Vector3(minX, minY)), high = ToCell(new Vector3(maxX, maxY));
-        Dictionary<(int, int), bool> walls = new Dictionary<(int, int), bool>();
-        System.Func<(int, int), bool> blocked = cell =>
-        {
-            if (cell.Item1 < low.Item1 || cell.Item1 > high.Item1 || cell.Item2 < low.Item2 || cell.Item2 > high.Item2)
-                return true;
-            if (!walls.TryGetValue(cell, out bool wall))
-                walls[cell] = wall = IsWall(ToPosition(cell));
-            return wall;
-        };
-        Dictionary<(int, int), float> cost = new Dictionary<(int, int), float> { [from] = 0 };
-        Dictionary<(int, int), (int, int)> cameFrom = new Dictionary<(int, int), (int, int)>();
-        HashSet<(int, int)> closed = new HashSet<(int, int)>();
-        PriorityQueue<(int, int), float> open = new PriorityQueue<(int, int), float>();
-        open.Enqueue(from, 0);
+            bounds = background.GetComponent<Collider2D>().bounds;
+        minX = ToCell(Mathf.Min(Mathf.Min(start.x, end.x) - margin, bounds.min.x));
+        minY = ToCell(Mathf.Min(Mathf.Min(start.y, end.y) - margin, bounds.min.y));
+        countX = ToCell(Mathf.Max(Mathf.Max(start.x, end.x) + margin, bounds.max.x)) - minX + 1;
+        countY = ToCell(Mathf.Max(Mathf.Max(start.y, end.y) + margin, bounds.max.y)) - minY + 1;
+        walls = new int[countX * countY];
+        int from = (ToCell(start.y) - minY) * countX + ToCell(start.x) - minX;
+        int toX = ToCell(end.x) - minX, toY = ToCell(end.y) - minY;
+        // Per cell: cost from the start, that cost plus the distance left, the cell before it, and
+        // 0 not reached yet, 1 open, 2 done.
+        float[] cost = new float[walls.Length], score = new float[walls.Length];
+        int[] cameFrom = new int[walls.Length], state = new int[walls.Length];
+        cameFrom[from] = from;
+        List<int> open = new List<int>();
+        open.Add(from);
         while (open.Count > 0)
         {
-            (int, int) cell = open.Dequeue();
-            if (cell == to)
+            int cell = open[0];
+            for (int i = 1; i < open.Count; i++)
+                if (score[open[i]] < score[cell])
+                    cell = open[i];
+            open.Remove(cell);
+            state[cell] = 2;
+            int x = cell % countX, y = cell / countX;
+            if (x == toX && y == toY)
             {
-                List<Vector3> path = new List<Vector3>();
-                for ((int, int) c = to; c != from; c = cameFrom[c])
-                    path.Insert(0, ToPosition(c));
                 end.z = end.y;
-                if (path.Count == 0)
-                    path.Add(end);
-                path[path.Count - 1] = end;
+                List<Vector3> path = new List<Vector3>();
+                path.Add(end);
+                for (cell = cameFrom[cell]; cell != from; cell = cameFrom[cell])
+                    path.Insert(0, ToPosition(cell % countX, cell / countX));
                 return path;
             }
-            if (!closed.Add(cell))
-                continue;
-            for (int dx = -1; dx <= 1; dx++)
+            for (int i = 0; i < 9; i++)
             {
-                for (int dy = -1; dy <= 1; dy++)
-                {
-                    (int, int) next = (cell.Item1 + dx, cell.Item2 + dy);
-                    if ((dx == 0 && dy == 0) || closed.Contains(next) || blocked(next))
-                        continue;
-                    // A diagonal step may not cut the corner of a wall.
-                    if (dx != 0 && dy != 0 && (blocked((cell.Item1 + dx, cell.Item2)) || blocked((cell.Item1, cell.Item2 + dy))))
-                        continue;
-                    float g = cost[cell] + (dx != 0 && dy != 0 ? 1.414f : 1f);
-                    if (!cost.TryGetValue(next, out float old) || g < old)
-                    {
-                        cost[next] = g;
-                        cameFrom[next] = cell;
-                        open.Enqueue(next, g + Mathf.Sqrt(Mathf.Pow(next.Item1 - to.Item1, 2) + Mathf.Pow(next.Item2 - to.Item2, 2)));
-                    }
-                }
+                int dx = i / 3 - 1, dy = i % 3 - 1, next = cell + dy * countX + dx;
+                // A diagonal step may not cut the corner of a wall.
+                if ((dx == 0 && dy == 0) || IsBlocked(x + dx, y + dy) || state[next] == 2
+                    || (dx != 0 && dy != 0 && (IsBlocked(x + dx, y) || IsBlocked(x, y + dy))))
+                    continue;
+                float g = cost[cell] + (dx != 0 && dy != 0 ? 1.414f : 1f);
+                if (state[next] == 1 && g >= cost[next])
+                    continue;
+                if (state[next] == 0)
+                    open.Add(next);
+                state[next] = 1;
+                cost[next] = g;
+                cameFrom[next] = cell;
+                score[next] = g + Mathf.Sqrt(Mathf.Pow(x + dx - toX, 2) + Mathf.Pow(y + dy - toY, 2));
             }
         }
         return null;
     }
 
-    static bool IsWall(Vector3 position)
+    static bool IsBlocked(int x, int y)
     {
-        return MyLib.GetTypeOnPosition<Wall>(position) != null;
+        if (x < 0 || x >= countX || y < 0 || y >= countY)
+            return true;
+        if (walls[y * countX + x] == 0)
+            walls[y * countX + x] = MyLib.GetTypeOnPosition<Wall>(ToPosition(x, y)) != null ? 2 : 1;
+        return walls[y * countX + x] == 2;
     }
 
-    static (int, int) ToCell(Vector3 position)
+    static int ToCell(float value)
     {
-        return (Mathf.RoundToInt(position.x / sizeCell), Mathf.RoundToInt(position.y / sizeCell));
+        return Mathf.RoundToInt(value / sizeCell);
     }
 
-    static Vector3 ToPosition((int, int) cell)
+    static Vector3 ToPosition(int x, int y)
     {
-        return new Vector3(cell.Item1 * sizeCell, cell.Item2 * sizeCell, cell.Item2 * sizeCell);
+        return new Vector3((minX + x) * sizeCell, (minY + y) * sizeCell, (minY + y) * sizeCell);
     }
 }
