@@ -167,7 +167,6 @@ namespace UnityEngine
         }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
@@ -178,14 +177,6 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
         }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue)
-        {
-            return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-        }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
@@ -208,21 +199,17 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor { get { return false; } }
         public static string lastOpenedURL { get; private set; }
         public static void OpenURL(string url)
         {
             lastOpenedURL = url;
             Console.WriteLine("OpenURL: " + url);
         }
-        public static void Quit() { }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -232,7 +219,6 @@ namespace UnityEngine
     public class HideInInspector : Attribute { }
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public class CreateAssetMenuAttribute : Attribute
     {
@@ -261,7 +247,6 @@ namespace UnityEngine
         Material materialValue;
         [field: SerializeField] public bool enabled { get; set; } = true;
         [field: SerializeField] public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public Material sharedMaterial { get { return materialValue ?? (materialValue = new Material()); } set { materialValue = value; } }
         public Material material { get { return sharedMaterial; } set { materialValue = value; } }
     }
@@ -270,8 +255,6 @@ namespace UnityEngine
     {
         [field: SerializeField] public Sprite sprite { get; set; }
         [field: SerializeField] public Color color { get; set; } = Color.white;
-        [field: SerializeField] public bool flipX { get; set; }
-        [field: SerializeField] public bool flipY { get; set; }
     }
 
     public class Texture : Object

@@ -337,7 +337,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -346,7 +345,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -359,7 +357,6 @@ namespace UnityEngine
         public static bool touchSupported { get { return false; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKey(string name) { return false; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
     }
 
@@ -383,7 +380,6 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name { get { return sceneName; } }
-        public bool IsValid() { return !string.IsNullOrEmpty(sceneName); }
     }
 
     public static class SceneManager

@@ -94,10 +94,8 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level;
         public static int vSyncCount = 1;
-        public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class SystemInfo

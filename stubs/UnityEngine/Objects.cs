@@ -37,7 +37,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Host.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -179,10 +178,6 @@ namespace UnityEngine
         {
             return Host.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
     }
 
     public class Component : Object
@@ -276,13 +271,8 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invoked(this, methodName, Time.time + time, -1)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Host.invokes.Add(new Host.Invoked(this, methodName, Time.time + time, repeatRate));
-        }
         public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Any(i => i.owner == this && i.method == methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -530,13 +520,6 @@ namespace UnityEngine
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = p;
             if (p != null) p.children.Add(this);
-        }
-        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
-        public void SetAsLastSibling()
-        {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Add(this);
         }
     }
 

@@ -140,7 +140,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
 
         static IEnumerable<Collider2D> Colliders(int layerMask)
         {
@@ -242,7 +241,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; } = true;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }
@@ -284,12 +282,10 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; }
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;
             height = h;
-            fullScreen = full;
         }
     }
 }
