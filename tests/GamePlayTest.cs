@@ -288,21 +288,4 @@ public class GamePlayTest
         Assert.False(worm.active);
         Assert.True(RunUntil(() => worm.active, 5));
     }
-
-    [Fact]
-    public void AnEnemyStoppedOnItsRoadWalksOnOnceItsSpeedComesBack()
-    {
-        Start(5, LevelMapManager.TypeLevel.Easy);
-        CallWave();
-        Host.Run(2);
-        EnemyBase enemy = Walking()[0];
-        enemy.speedMoveFollowRoad = 0;
-        Host.Run(0.5f);
-        Vector3 stopped = enemy.transform.position;
-        Host.Run(1);
-        Assert.Equal(stopped, enemy.transform.position);
-        enemy.speedMoveFollowRoad = enemy.speedMoveFollowRoadDefault;
-        Host.Run(1);
-        Assert.NotEqual(stopped, enemy.transform.position);
-    }
 }

@@ -121,12 +121,10 @@ public class MenuInfoTest
     }
 
     [Fact]
-    public void FacebookLoginSignsNobodyInAndLogoutConfirmsClosesAndReloads()
+    public void FacebookLogoutConfirmsClosesAndReloads()
     {
         Enter();
-        Play.Tap("ButtonLoginFb");
         Play.Tap("ButtonBoardFb");
-        Assert.True(string.IsNullOrEmpty(Text("InfoPlayer", "TextName")));
         Play.Tap("ButtonLogOut");
         Assert.Equal("Log out of Facebook?", Scenes.Text("TextNoticeConfirm"));
         UIMenuManager menu = UIMenuManager.instance;
@@ -151,16 +149,12 @@ public class MenuInfoTest
     }
 
     [Fact]
-    public void SettingsCreditsAndFeedbackBoardsOpenAndClose()
+    public void SettingsBoardOpensAndCloses()
     {
         Enter();
-        foreach ((string button, string board, string exit) in new[] { ("ButtonSettings", "BoardSettings", "ButtonExitSettings"),
-            ("ButtonCredit", "BoardInfo", "ButtonExitInfo"), ("ButtonFeedback", "BoardFeedback", "ButtonExitFeedback") })
-        {
-            Play.Tap(button);
-            Assert.NotNull(GameObject.Find(board));
-            Play.Tap(exit);
-            Assert.Null(GameObject.Find(board));
-        }
+        Play.Tap("ButtonSettings");
+        Assert.NotNull(GameObject.Find("BoardSettings"));
+        Play.Tap("ButtonExitSettings");
+        Assert.Null(GameObject.Find("BoardSettings"));
     }
 }

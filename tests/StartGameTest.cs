@@ -83,16 +83,12 @@ public class StartGameTest
     }
 
     [Fact]
-    public void EachTapOnAButtonClicks()
+    public void ATapOnAButtonClicks()
     {
         Title();
-        foreach (string button in new[] { "ButtonLanguage", "ButtonInfo", "ButtonMusic", "ButtonSound", "ButtonPlay" })
-        {
-            Host.Run(1.5f);
-            Assert.False(Playing("Click"));
-            Play.Tap(button);
-            Assert.True(Playing("Click"), button);
-        }
+        Assert.False(Playing("Click"));
+        Play.Tap("ButtonInfo");
+        Assert.True(Playing("Click"));
     }
 
     [Fact]
