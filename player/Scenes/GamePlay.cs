@@ -57,8 +57,8 @@ public static partial class Scenes
         infoWave.SetActive(false);
         GameObject hintRoadSource = Host.Prefab(null, () => Add<HintOnRoad>(Art("HintOnRoad")).gameObject);
 
-        // The tower bar and the build popup of an empty slot, a tower each (issue of the towers:
-        // the towers themselves); the hell fire is its neighbour.
+        // The tower bar and the build popup of an empty slot, a button per tower (Towers below gives
+        // each its tower); the hell fire is its neighbour.
         GameObject towerBar = Obj("TowerBar", ui, 0, -4.3f);
         GameObject uiPopup = Obj("UIPopup");
         GameObject buildTowerLevel1 = Obj("BuildTowerLevel1", uiPopup, 0, 0, -20);
@@ -81,7 +81,7 @@ public static partial class Scenes
         GameObject chooseHellFire = Art("ChooseHellFire", ui, 4, -4.3f, -0.5f);
         chooseHellFire.SetActive(false);
 
-        // The tower panel of a built slot (issue of the towers: what each button does).
+        // The tower panel of a built slot, then the towers that the bar's buttons build.
         UpgradeManager upgradeObject = UpgradePanel(uiPopup, Obj("UIHero", ui));
         Towers(allTower, ui);
 
