@@ -33,10 +33,12 @@ public class Army : ArmyBase
 
     private IEnumerator HellFireControl(float timeHellFire)
     {
-        // Like the arrow tower's shots, the soldiers strike five times as fast while it burns.
+        // Like the arrow tower's shots, the soldiers strike five times as fast while it burns; an
+        // upgrade during the burn sets a fresh interval, which stays as it is.
         timeAttack /= 5f;
+        float timeFire = timeAttack;
         yield return new WaitForSeconds(timeHellFire);
-        timeAttack *= 5f;
+        if (timeAttack == timeFire) timeAttack *= 5f;
     }
 
     public override void OnMove()

@@ -91,7 +91,7 @@ public class BulletBasicCannon : MonoBehaviour
 			// Clamp so the last frame lands exactly at tEnd.
 			t = Mathf.Min(t, tEnd);
 			x = x0 + v0 * t * Mathf.Cos(angle);
-			y = y0 + v0 * t * Mathf.Sin(angle) - 4.8f * t * t * gravityScale;
+			y = y0 + v0 * t * Mathf.Sin(angle) - 4.9f * t * t * gravityScale;
 			// Depth follows the rival every frame; a shell fired at a point (the sea worm's) keeps
 			// its own.
 			float z = rival ? rival.transform.position.z : base.transform.position.z;

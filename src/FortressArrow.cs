@@ -294,11 +294,12 @@ public class FortressArrow : FortressItem {
 
     IEnumerator HellFireControl () {
         // Hell fire fires five times as fast and restores the interval when it ends. An upgrade
-        // during hell fire is scaled by 5 when it ends.
+        // during hell fire sets a fresh interval, which stays as it is.
         timeAttack /= 5f;
+        float timeHellFire = timeAttack;
         yield return new WaitUntil(()=> {
             return !isHellFire;
         });
-        timeAttack *= 5f;
+        if (timeAttack == timeHellFire) timeAttack *= 5f;
     }
 }

@@ -350,6 +350,9 @@ public class FortressItem : MonoBehaviour, AdditionItem
         countLevel1 = 1;
         countLevel2 = 0;
         countLevel3 = 0;
+        // An upgrade's build effect, shown for its first second, goes with the tower.
+        if (buildEff != null)
+            buildEff.SetActive(false);
         gameObject.SetActive(false);
     }
 

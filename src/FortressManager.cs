@@ -291,6 +291,9 @@ public class FortressManager : MonoBehaviour {
         }
 
         listFortressItem.Clear();
+        // The trigger boxes that the builds added go with their towers; the slot's own box stays.
+        BoxCollider2D[] boxes = GetComponents<BoxCollider2D>();
+        for (int i = 1; i < boxes.Length; i++) Destroy(boxes[i]);
         SetActiveFlag(true);
         CreatePositionOffset();
 

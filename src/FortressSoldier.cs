@@ -102,7 +102,9 @@ public class FortressSoldier : FortressItem {
                 effect.transform.position = targetPosition + new Vector3(0, 0, -0.1f);
                 effect.GetComponent<EffectManager>().Off(2);
                 GameObject soldier = MyLib.PullingObject(listSoldier, soldierSource);
-                listSoldierManager.Add(soldier);
+                // A soldier reused from the pool is listed already.
+                if (!listSoldierManager.Contains(soldier))
+                    listSoldierManager.Add(soldier);
                 countSoldier++;
                 soldier.GetComponent<Army>().SetPositionStand(targetPosition);
                 soldier.GetComponent<Army>().offSetPosition = offset;

@@ -194,6 +194,35 @@ public class TowersTest
     }
 
     [Fact]
+    public void SpeedBoughtDuringHellFireKeepsItsPaceAfterIt()
+    {
+        StartBattle();
+        FortressItem arrow = Build(Arrow, Slot(1));
+        FortressSoldier barracks = (FortressSoldier)Build(Soldier, Slot(1));
+        GameManager.instance.Money = 5000;
+        foreach (string item in new[] { "UpgradeItem1", "UpgradeItem2" })
+        {
+            Panel(Slot(1), item, item);
+            Panel(Slot(1), item, item);
+        }
+        Host.Run(DataBalance.timeCoolDownHellFire);
+        Drag("HellFire", Slot(1));
+        Assert.True(arrow.isHellFire);
+        foreach (string item in new[] { "UpgradeItem1", "UpgradeItem2" })
+        {
+            Panel(Slot(1), item, "UpgradeExtra1");
+            Host.Press(OnScreen(Slot(1).transform.position + new Vector3(0, -2, 0)));
+            Host.Step();
+            Host.Release();
+            Host.Step();
+        }
+        Host.Run(DataBalance.timeHellFire + 0.5f);
+        Assert.Equal(DataFortress.GetInfo(FortressItem.TypeFortress.fortressArrow).timeAttack / InfoUpgradeTowerArrowInGame.xSpeed[0], arrow.timeAttack, 4);
+        foreach (GameObject soldier in barracks.listSoldierManager)
+            Assert.Equal(DataArmy.GetInfo(ArmyBase.TypeArmy.army1).timeAttack / InfoUpgradeTowerSoldierInGame.xSpeed[1], soldier.GetComponent<Army>().timeAttack, 4);
+    }
+
+    [Fact]
     public void MagicNearestRuleTakesTheNearestGroundEnemy()
     {
         StartBattle();
@@ -255,7 +284,7 @@ public class TowersTest
         Host.Run(1);
         foreach (Army army in Object.FindObjectsOfType<Army>()) army.Hit(10000);
         Host.Run(DataFortress.GetInfo(FortressItem.TypeFortress.fortressSoldier).timeAttack + 2);
-        Assert.Equal(12, barracks.Sum(b => b.listSoldierManager.Count));
+        Assert.Equal(6, barracks.Sum(b => b.listSoldierManager.Count(s => s.GetComponent<Army>().active)));
     }
 
     [Fact]
