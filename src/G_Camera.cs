@@ -81,14 +81,14 @@ public class G_Camera : MonoBehaviour
         {
             if (startSize / targetSize > zoomInMax)
             {
-                return 1 / zoomInMax;
+                return zoomInMax;
             }
         }
         else
         {
             if (startSize / targetSize < 1 / zoomOutMax)
             {
-                return zoomOutMax;
+                return 1 / zoomOutMax;
             }
         }
 
@@ -164,7 +164,12 @@ public class G_Camera : MonoBehaviour
     {
         if (vibrate != null)
         {
-            StopCoroutine(vibrate);
+            // Stops every running shake (overlapping ones too) and puts the camera back at rest,
+            // so the next shake counts from zero again.
+            StopAllCoroutines();
+            transform.localPosition = localPosition;
+            countVibrate = 0;
+            vibrate = null;
         }
     }
 

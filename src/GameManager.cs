@@ -1279,9 +1279,9 @@ public class GameManager : MonoBehaviour
         camera.orthographicSize = size;
         CanScrollScreen = false;
         yield return new WaitForSeconds(1);
-        float speed = 0.03f;
-        // If the shrinking step makes progress stall short of sizeRoot, this loop keeps running.
-        // The final assignment only snaps the size once the loop exits.
+        // The first step is 3% of the gap; shrinking by 1.03 a frame, the steps add up to 1.03
+        // times the gap, so the size gets there (in about 120 frames) whatever it is.
+        float speed = (sizeRoot - size) * 0.03f;
         while (camera.orthographicSize < sizeRoot)
         {
             camera.orthographicSize += speed;
@@ -1791,8 +1791,7 @@ public class GameManager : MonoBehaviour
     private bool HasUI()
     {
         Ray ray = ObjectManager.instance.cameraUI.ScreenPointToRay(Input.mousePosition);
-        // Casting the layer field to int passes it as the distance argument, not as a layer mask.
-        RaycastHit2D[] raycast = Physics2D.RaycastAll(ray.origin, ray.direction, (int)ObjectManager.instance.layerUI);
+        RaycastHit2D[] raycast = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity, ObjectManager.instance.layerUI);
         // A hit on a hero under the finger also counts as touching UI.
         return raycast != null && raycast.Length > 0 || MyLib.GetTypeOnPosition<Hero>(ObjectManager.instance.cameraView.ScreenToWorldPoint(Input.mousePosition));
     }

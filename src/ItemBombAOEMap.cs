@@ -26,7 +26,7 @@ public class ItemBombAOEMap : Item
             {
                 float randomX = Random.Range(-0.5f, 0.5f);
                 float randomY = Random.Range(-0.5f, 0.5f);
-                Vector3 position = new Vector3(i, j+ randomX, j+ randomY);
+                Vector3 position = new Vector3(i + randomX, j + randomY, j + randomY);
                 Vector3 target = new Vector3(i + randomX, j + randomY, j + randomY);
                 var meteor = MyLib.PullingObject(listMeteor, meteorSource);
                 // Meteors start offset by (5, 10) from their target so they fall in diagonally

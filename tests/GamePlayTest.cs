@@ -87,6 +87,30 @@ public class GamePlayTest
     }
 
     [Fact]
+    public void TheCameraZoomsOutToItsSizeAtTheStartAndAStoppedShakeLeavesItAtRest()
+    {
+        GameManager.gameSetup = new GameManager.GameSetup { mapIndex = 5, towerOpen = new[] { true, true, true, true } };
+        Play.Start("GamePlay");
+        Camera camera = ObjectManager.instance.cameraView;
+        camera.orthographicSize = 5; // a usual size, larger than the scene's 3.5
+        Host.Run(4);
+        Assert.Equal(5, camera.orthographicSize);
+        Assert.True(GameManager.instance.CanScrollScreen);
+
+        G_Camera shake = camera.GetComponent<G_Camera>();
+        Vector3 rest = camera.transform.localPosition;
+        bool ended = false;
+        shake.Vibrate(1, 1);
+        Host.Run(0.2f);
+        shake.StopVibrate();
+        Assert.Equal(rest, camera.transform.localPosition);
+        shake.Vibrate(0.5f, 1, 0, () => ended = true);
+        Host.Run(1);
+        Assert.True(ended);
+        Assert.Equal(rest, camera.transform.localPosition);
+    }
+
+    [Fact]
     public void EnemiesWalkTheirRoadOneAtTheEndTakesALifeAKilledOnePaysItsMoney()
     {
         Start(5, LevelMapManager.TypeLevel.Easy);

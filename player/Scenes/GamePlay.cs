@@ -44,7 +44,7 @@ public static partial class Scenes
         GameObject nextWaveSource = Host.Prefab(null, () =>
         {
             GameObject button = Button("ButtonNextWave", null, 0, 0, -1);
-            return Add<ButtonNextWave>(button, ("fill", Obj("Fill", button).AddComponent<Image>()), ("waveSelect", Art("WaveSelect", button))).gameObject;
+            return LayerUI(Add<ButtonNextWave>(button, ("fill", Obj("Fill", button).AddComponent<Image>()), ("waveSelect", Art("WaveSelect", button))).gameObject);
         });
         GameObject waveButtons = Obj("WaveButtons", ui);
         GameObject infoWave = Art("BoardInfoWave", ui, 0, 0, -2);
@@ -100,7 +100,7 @@ public static partial class Scenes
         {
             GameObject item = Button("Item", null);
             Add<ItemDisplayInGame>(item, ("avatar", item.GetComponent<SpriteRenderer>()), ("textCount", Text("TextCount", item, 0.3f, -0.3f)));
-            return Add<AdditionItemManager>(item).gameObject;
+            return LayerUI(Add<AdditionItemManager>(item).gameObject);
         });
 
         // The boards: win, lose (its home button leaves to the menu), settings (Resume closes it),
@@ -180,6 +180,15 @@ public static partial class Scenes
 
         HeroSlots(ui, controlHero, boardWin, boardInfoHeroEndGame);
         LoadingDoor(ui);
+        LayerUI(ui);
+    }
+
+    // What the UI camera shows lies on the "UI" layer, the one that the touch checks (layerUI) look
+    // for; so do the buttons that the game makes there later.
+    static GameObject LayerUI(GameObject go)
+    {
+        foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("UI");
+        return go;
     }
 
     // The win board: the stars, Replay and Home (Home shows the heroes' experience first when there
