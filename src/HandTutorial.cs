@@ -42,8 +42,8 @@ public class HandTutorial : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.2f);
             avatar.sprite = sprites[1];
             yield return new WaitForSecondsRealtime(0.5f);
-            // MoveTowards lands exactly on the target, so these loops end. Waits use real time,
-            // but the return speed follows scaled time.
+            // MoveTowards lands exactly on the target, so these loops end. Waits and the return
+            // speed use real time, so the hand also moves while the game is paused.
             while (transform.position != end)
             {
                 transform.position = Vector3.MoveTowards(transform.position, end, 0.1f);
@@ -54,7 +54,7 @@ public class HandTutorial : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.5f);
             while (transform.position != start)
             {
-                transform.position = Vector3.MoveTowards(transform.position, start, Time.deltaTime * 10);
+                transform.position = Vector3.MoveTowards(transform.position, start, Time.unscaledDeltaTime * 10);
                 yield return null;
             }
         }

@@ -94,6 +94,8 @@ public class HintTutorial : MonoBehaviour
                 Collider2D col = UIs[i];
                 col.enabled = EnabledUIs[i];
             }
+            // The hint is over, so a later press of this button restores nothing.
+            buttonHint = null;
             handTutorial.Off();
             backGround.SetActive(false);
             if (buttonSave != null)

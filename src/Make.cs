@@ -16,8 +16,7 @@ public class Make : MonoBehaviour
 
         AudioListener.GetSpectrumData(spectrum, 0, FFTWindow.Triangle);
         float check = 0;
-        // The last bin is skipped while the divisor is still 256.
-        for (int i = 0; i < spectrum.Length-1; i++)
+        for (int i = 0; i < spectrum.Length; i++)
         {
 
             check += spectrum[i];   

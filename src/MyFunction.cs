@@ -216,6 +216,7 @@ public class MyLib : MonoBehaviour
         while (condition()&& target !=null && Vector3.Distance(current.transform.position, end) > 0.1f)
         {
             end = target.transform.position;
+            end.z = current.transform.position.z;
             if (smooth)
             {
                 // Lerp with speed*deltaTime closes a fraction of the gap each frame and slows near
@@ -371,7 +372,7 @@ public class MyLib : MonoBehaviour
             try
             {
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("http://www.google.com");
-                WebResponse webResponse = httpWebRequest.GetResponse();
+                using WebResponse webResponse = httpWebRequest.GetResponse();
                 string timeRep = webResponse.Headers["date"];
                 return System.DateTime.ParseExact(timeRep, "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
                     CultureInfo.InvariantCulture.DateTimeFormat,
@@ -455,9 +456,9 @@ public static class Extension
         return newList;
     }
     /// <summary>
-    /// After maxChar counted characters, it steps back to the previous space and inserts a break
-    /// before it. The loop then resumes from that point. A word with no space before it is broken
-    /// at index -1.
+    /// After maxChar counted characters, it steps back to the previous space within the line and
+    /// inserts a break before it. The loop then resumes from that point. A line with no such space
+    /// is broken after its maxChar characters.
     /// </summary>
     public static string DownLine(this string text,int maxChar)
     {
@@ -475,9 +476,14 @@ public static class Extension
             }
             else
             {
-                while(i >= 0 && text[i] != ' ')
+                var lineStart = i - maxChar;
+                while(i > lineStart && text[i] != ' ')
                 {
                     i--;
+                }
+                if (i == lineStart)
+                {
+                    i += maxChar;
                 }
                 text = text.Insert(i, "\n");
                 countChar = 0;

@@ -36,9 +36,7 @@ public class OnTouchButton : MonoBehaviour {
 				Touch touch = Input.GetTouch (j);
     
 				Ray ray = cameraControl.ScreenPointToRay (touch.position);
-				// The mask is cast to float and passed as the distance argument, so it limits ray
-				// length, not layers.
-				var hit = Physics2D.Raycast (ray.origin, ray.direction, (float)layerMask);
+				var hit = Physics2D.Raycast (ray.origin, ray.direction, Mathf.Infinity, layerMask);
 				if (hit.collider != null) {
 
 					GameObject collider = hit.collider.gameObject;

@@ -12,7 +12,7 @@ public class Particle : MonoBehaviour {
 
     void SetUnscaleTimeParticle(Transform target) {
         if (target.GetComponent<ParticleSystem>()) {
-            target.GetComponent<ParticleSystem>().Simulate(Time.unscaledDeltaTime, true, false);
+            target.GetComponent<ParticleSystem>().Simulate(Time.unscaledDeltaTime, false, false);
         }
 
         for (int i = 0; i < target.childCount; i++) {

@@ -53,8 +53,8 @@ public class Piano: MonoBehaviour {
 
             float temp1 = spectrum[i + 1] * 10;
 
-            Debug.DrawLine(new Vector3(i / 5f, temp * i), new Vector3((i + 1) / 5f, temp1), Color.cyan);
-            Debug.DrawLine(new Vector3(i / 5f, -temp * i), new Vector3((i + 1) / 5f, -temp1), Color.cyan);
+            Debug.DrawLine(new Vector3(i / 5f, temp), new Vector3((i + 1) / 5f, temp1), Color.cyan);
+            Debug.DrawLine(new Vector3(i / 5f, -temp), new Vector3((i + 1) / 5f, -temp1), Color.cyan);
         }
     }
 }

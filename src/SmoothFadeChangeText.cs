@@ -43,5 +43,7 @@ public class SmoothFadeChangeText : MonoBehaviour
             A += Time.deltaTime * speed;
             yield return null;
         }
+        color.a = 1;
+        render.material.color = color;
     }
 }

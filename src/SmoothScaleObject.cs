@@ -14,7 +14,7 @@ public class SmoothScaleObject : MonoBehaviour
         {
             target.AddComponent<SmoothScaleObject>();
         }
-        target.GetComponent<SmoothScaleObject>().SetScale(scale, speed);
+        target.GetComponent<SmoothScaleObject>().SetScale(scale, speed, callBack);
     }
 
     public void StopScale()
@@ -35,7 +35,7 @@ public class SmoothScaleObject : MonoBehaviour
     {
         // Each frame covers a fraction deltaTime*speed of the remaining gap, so the scale eases in
         // and slows near the target.
-        while (Vector3.Distance(this.transform.localScale, scale) > Mathf.Epsilon)
+        while (this.transform.localScale != scale)
         {
             this.transform.localScale = Vector3.Lerp(this.transform.localScale, scale, Time.deltaTime * speed);
             yield return null;

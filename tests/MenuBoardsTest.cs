@@ -115,5 +115,9 @@ public class MenuBoardsTest
         Assert.Equal(0, DataGame.GetLevelTower(FortressItem.TypeFortress.fortressCannon));
         Play.Tap("ButtonDone");
         Assert.False(Active("BoardUpgradeTower"));
+
+        // The info text's wrap breaks a word longer than a line at the line's end.
+        Assert.Equal("Supercalifragilistic\nexpialidocious", "Supercalifragilisticexpialidocious".DownLine(20));
+        Assert.Equal("Fire\n supercalifragilisti\ncexpialidocious", "Fire supercalifragilisticexpialidocious".DownLine(20));
     }
 }

@@ -160,4 +160,21 @@ public class MenuShopTest
         Assert.Null(GameObject.Find("TextTimeBonusMap"));
         Assert.Equal(0f, GameObject.Find("ImageBonusMap").GetComponent<Renderer>().material.GetFloat("_EffectAmount"));
     }
+
+    [Fact]
+    public void AShopTapAfterTheShopHintLeavesTheBonusMapButtonAsItIsNow()
+    {
+        Enter(() =>
+        {
+            DataGame.SetMapCurrent(7); // the menu hints the shop
+            PlayerPrefs.SetInt("TutorialUpgradeTower", 1);
+            DataHero.BuyHero(ArmyBase.TypeArmy.heroKnight);
+            DateTime.Now.AddSeconds(3).SaveTime("TimeMapBonus");
+        });
+        Play.Tap("ButtonShop");
+        Play.Tap("ButtonCloseShop");
+        Host.Run(3);
+        Play.Tap("ButtonShop");
+        Assert.True(GameObject.Find("ButtonBonusMap").GetComponent<Collider2D>().enabled);
+    }
 }

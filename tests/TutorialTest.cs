@@ -175,6 +175,7 @@ public class TutorialTest
         Vector2 start = Hand.Value, end = start;
         for (int frame = 0; frame < 120; frame++) if (Vector2.Distance(Hand.Value, start) > Vector2.Distance(end, start)) end = Hand.Value;
         Assert.True(Vector2.Distance(start, At("HellFire")) < 0.01f);
+        Until(() => Vector2.Distance(Hand.Value, start) < 0.01f); // and back, the game still paused
         Vector2 pointed = ObjectManager.instance.cameraUI.WorldToScreenPoint(end);
         int slot = Vector2.Distance(slots[0], pointed) < Vector2.Distance(slots[1], pointed) ? 0 : 1;
         Assert.True(Vector2.Distance(slots[slot], pointed) < 1);
