@@ -70,6 +70,8 @@ public class CameraMoveMap : MonoBehaviour
                 {
                     scrollScreen = true;
                     pushPosition = cameraMousePosition;
+                    // The release velocity is measured from where the camera is at the press.
+                    screenPositionOld = transform.position;
                     StopMove();
                 }
         }

@@ -25,6 +25,8 @@ public class CountDownTime : MonoBehaviour
         if (this.onCount != null)
             this.onCount();
 
+        // A new countdown replaces the one running, so only one loop calls back.
+        StopAllCoroutines();
         StartCoroutine(CountDownControl());
     }
 
@@ -40,10 +42,10 @@ public class CountDownTime : MonoBehaviour
         {
             if (onTimeChange != null)
                 onTimeChange(timeNow);
-            // Time advances by counting real-time seconds, not by rereading the clock, and is
-            // unaffected by timeScale.
-            timeNow = timeNow.AddSeconds(1);
+            // The clock is reread after each real-time second, unaffected by timeScale, so time
+            // spent paused or in the background counts too.
             yield return new WaitForSecondsRealtime(1);
+            timeNow = DateTime.Now;
         }
 
         if (onComplete != null)

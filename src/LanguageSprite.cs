@@ -8,6 +8,9 @@ public class LanguageSprite : MonoBehaviour
         LanguageManager.Instance.OnChangeLanguage += OnChangeLanguage;
         SetText(LanguageManager.Instance.language);
     }
+    void OnDestroy(){
+        if(LanguageManager.Instance) LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+    }
 	void OnChangeLanguage(){
         SetText(LanguageManager.Instance.language);
     }

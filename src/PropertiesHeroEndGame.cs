@@ -74,9 +74,8 @@ public class PropertiesHeroEndGame : MonoBehaviour
 
         yield return new WaitForSecondsRealtime(1);
 
-        for (int i = 0; i < expAdd; i++)
+        for (int i = 0; i < expAdd; i += 10)
         {
-            i += 10;
             allExp = exp + i;
             levelFloat = Mathf.Log(allExp * ratioUpLevel / expLevel1 + 1, 1 + ratioUpLevel);
             level = (int)levelFloat;

@@ -57,9 +57,8 @@ public class SendMail : MonoBehaviour
         // password field is not used here.
         if (GUILayout.Button("Send"))
         {
-            // Subject and body are concatenated without URL escaping, so characters such as & or
-            // spaces pass through raw.
-            Application.OpenURL("mailto:" + mailToAddress + "?subject=" + subject + "&body=" + bodyMail);
+            // Subject and body are escaped, so characters such as &, ? or # stay in their field.
+            Application.OpenURL("mailto:" + mailToAddress + "?subject=" + System.Uri.EscapeDataString(subject) + "&body=" + System.Uri.EscapeDataString(bodyMail));
         }
     }
 }

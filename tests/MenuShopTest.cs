@@ -150,12 +150,15 @@ public class MenuShopTest
     [Fact]
     public void BonusMapButtonIsOffWhileItsSavedCooldownRunsAndOnOnceItHasPassed()
     {
-        Enter(() => DateTime.Now.AddSeconds(3).SaveTime("TimeMapBonus"));
+        DateTime target = default;
+        Enter(() => (target = DateTime.Now.AddSeconds(8)).SaveTime("TimeMapBonus"));
         Assert.False(GameObject.Find("ButtonBonusMap").GetComponent<Collider2D>().enabled);
         Assert.StartsWith("00:00:0", Scenes.Text("TextTimeBonusMap"));
         Assert.Equal(1f, GameObject.Find("ImageBonusMap").GetComponent<Renderer>().material.GetFloat("_EffectAmount"));
 
-        Host.Run(3);
+        // The program is away (no frames run) until the cooldown has passed, then runs on.
+        while (DateTime.Now < target) System.Threading.Thread.Sleep(100);
+        Host.Run(1);
         Assert.True(GameObject.Find("ButtonBonusMap").GetComponent<Collider2D>().enabled);
         Assert.Null(GameObject.Find("TextTimeBonusMap"));
         Assert.Equal(0f, GameObject.Find("ImageBonusMap").GetComponent<Renderer>().material.GetFloat("_EffectAmount"));

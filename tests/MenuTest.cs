@@ -141,6 +141,39 @@ public class MenuTest
         RunUntilScene("StartGame");
     }
 
+    // Presses the map at (x, 2), moves the pointer by dx over a few frames and lets it go.
+    static void DragMap(float x, float dx, bool letGo = true)
+    {
+        Host.Press(Camera.main.WorldToScreenPoint(new Vector3(x, 2, 0)));
+        Host.Step();
+        for (int i = 1; i <= 5; i++, Host.Step()) Host.MovePointer(Camera.main.WorldToScreenPoint(new Vector3(x + dx * i / 5, 2, 0)));
+        if (!letGo) return;
+        Host.Release();
+        Host.Step();
+    }
+
+    [Fact]
+    public void DraggingTheMapStopsAtItsEdgeAndAnEarlierTapStartsNoDragWhileScrollIsOff()
+    {
+        Enter(2, new[] { 3 });
+        // The map away from the world origin, its picture cut from a larger sheet.
+        Transform scroll = GameObject.Find("ScrollMap").transform, viewPort = scroll.Find("View Port");
+        scroll.position = new Vector3(2, 0, 0);
+        Transform content = viewPort.Find("Content"), bound = scroll.Find("BoundImage");
+        content.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(400, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+        DragMap(-2, 8, false);
+        Assert.Equal(bound.position.x - bound.lossyScale.x / 2, content.position.x - content.lossyScale.x / 2, 2);
+        Host.Release();
+        Host.Run(0.5f);
+        Assert.Equal(bound.position.x - bound.lossyScale.x / 2, content.position.x - content.lossyScale.x / 2, 2);
+
+        float x = viewPort.localPosition.x;
+        DragMap(0, 0); // a tap
+        scroll.GetComponent<ValnoTec.ScrollView>().EnableScrollView = false; // as the menu tutorial does
+        DragMap(0, -5);
+        Assert.Equal(x, viewPort.localPosition.x, 3);
+    }
+
     [Fact]
     public void NewPlayerIsHintedToSelectMap1()
     {

@@ -83,8 +83,8 @@ namespace BE {
 
         public static void ShowStatic(Transform start, Transform target, Sprite iconBonus, Action onEnd) {
             if (Instance != null) {
-                // onEnd is read when each icon is launched, so a second ShowStatic during a run
-                // switches the remaining icons to the new callback.
+                // Each run keeps the onEnd it was started with, so a second ShowStatic during a
+                // run leaves the first run's icons on their own callback.
                 Instance.onEnd = onEnd;
                 Instance.Show(start, target, iconBonus);
             }
@@ -95,6 +95,7 @@ namespace BE {
         }
 
         IEnumerator ShowControl(Transform start, Transform target, Sprite iconBonus) {
+            Action onEnd = this.onEnd;
             int count = 0;
             while(count < countSeed) {
                 Vector3 startPosition = start.position + new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(-0.5f, 0.5f), 0);

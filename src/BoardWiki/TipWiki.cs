@@ -33,6 +33,8 @@ namespace BoardWiki
 
         private void OnEnable()
         {
+            // A fade cut off when the tab closed leaves the mask part opaque; reopening clears it.
+            mask.color = new Color(1, 1, 1, 0);
         }
 
         private void OnUpOverStay(GameObject button)

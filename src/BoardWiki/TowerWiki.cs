@@ -35,7 +35,8 @@ namespace BoardWiki
         private void OnEnable()
         {
             // Each time the panel is enabled it starts from the default entry, so reopening never
-            // shows the entry hovered last.
+            // shows the entry hovered last, with the mask clear of a fade cut off at closing.
+            mask.color = new Color(1, 1, 1, 0);
             ShowInfo(towerInfoItemDefault);
         }
 

@@ -45,16 +45,15 @@ namespace ReadText
                 SystemLanguage temtp = SystemLanguage.English;
                 return (SystemLanguage)PlayerPrefs.GetInt("SaveLanguage", (int)temtp);
             }
-            // Refreshes existing SetText objects before the new value is saved, so they still read
-            // the old language here.
+            // Saves the new value, then refreshes existing SetText objects so they read it.
             set
             {
+                PlayerPrefs.SetInt("SaveLanguage", (int)value);
                 SetText[] list = FindObjectsOfType<SetText>();
                 foreach (SetText text in list)
                 {
                     text.ReloadKey();
                 }
-                PlayerPrefs.SetInt("SaveLanguage", (int)value);
             }
 
         }

@@ -106,18 +106,19 @@ namespace ValnoTec
         {
             timeCount = 0;
 
-            // Auto-scroll starts from the top edge (vertical) or right edge (horizontal).
+            // Auto-scroll starts from the top edge (vertical) or right edge (horizontal), taken
+            // into the viewport's parent space.
             if (autoScroll)
             {
                 Vector3 pos = viewPort.transform.localPosition;
                 if (GetDirection().x == 0)
                 {
-                    pos.y = GetTop();
+                    pos.y = GetTop() - viewPort.transform.parent.position.y;
                 }
 
                 if (GetDirection().y == 0)
                 {
-                    pos.x = GetRight();
+                    pos.x = GetRight() - viewPort.transform.parent.position.x;
                 }
 
                 viewPort.transform.localPosition = pos;
@@ -160,10 +161,10 @@ namespace ValnoTec
             Vector2 pos = spriteRender.transform.position;
             bounds.center = pos;
 
-            // Extents use the full texture size, not the sprite rect: a 200 px wide texture at 100
-            // px per unit and scale 1 gives an extent of 1.
-            Vector2 boundSize = new Vector2((spriteRender.sprite.texture.width / 2) * spriteRender.transform.lossyScale.x / spriteRender.sprite.pixelsPerUnit,
-                    (spriteRender.sprite.texture.height / 2) * spriteRender.transform.lossyScale.y / spriteRender.sprite.pixelsPerUnit);
+            // Extents use the sprite rect, not the texture it is cut from: a 200 px wide sprite at
+            // 100 px per unit and scale 1 gives an extent of 1.
+            Vector2 boundSize = new Vector2((spriteRender.sprite.rect.width / 2) * spriteRender.transform.lossyScale.x / spriteRender.sprite.pixelsPerUnit,
+                    (spriteRender.sprite.rect.height / 2) * spriteRender.transform.lossyScale.y / spriteRender.sprite.pixelsPerUnit);
 
             bounds.extents = boundSize;
 
@@ -255,10 +256,11 @@ namespace ValnoTec
                 
                 if (lockBound)
                 {
-                    float left = GetLeft();
-                    float right = GetRight();
-                    float top = GetTop();
-                    float bottom = GetBottom();
+                    // The edges are world positions; target is in the viewport's parent space.
+                    float left = GetLeft() - viewPort.transform.parent.position.x;
+                    float right = GetRight() - viewPort.transform.parent.position.x;
+                    float top = GetTop() - viewPort.transform.parent.position.y;
+                    float bottom = GetBottom() - viewPort.transform.parent.position.y;
 
                     if (type == TypeScroll.horizoltal)
                     {
@@ -293,6 +295,8 @@ namespace ValnoTec
 
             if (Input.GetMouseButtonUp(0))
             {
+                // A press that never became a drag ends here, so a later press must start anew.
+                canPush = false;
                 if (push)
                 {
                     push = false;
