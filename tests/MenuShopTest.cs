@@ -31,6 +31,13 @@ public class MenuShopTest
         Assert.Equal(scene, SceneManager.GetActiveScene().name);
     }
 
+    // The program is away (no frames run) until the clock reaches the target, then runs on.
+    static void AwayUntil(DateTime target)
+    {
+        while (DateTime.Now < target) System.Threading.Thread.Sleep(100);
+        Host.Run(1);
+    }
+
     static string Text(Component row, string name)
     {
         return row.transform.Find(name).GetComponent<TMPro.TextMeshPro>().text;
@@ -156,9 +163,7 @@ public class MenuShopTest
         Assert.StartsWith("00:00:0", Scenes.Text("TextTimeBonusMap"));
         Assert.Equal(1f, GameObject.Find("ImageBonusMap").GetComponent<Renderer>().material.GetFloat("_EffectAmount"));
 
-        // The program is away (no frames run) until the cooldown has passed, then runs on.
-        while (DateTime.Now < target) System.Threading.Thread.Sleep(100);
-        Host.Run(1);
+        AwayUntil(target);
         Assert.True(GameObject.Find("ButtonBonusMap").GetComponent<Collider2D>().enabled);
         Assert.Null(GameObject.Find("TextTimeBonusMap"));
         Assert.Equal(0f, GameObject.Find("ImageBonusMap").GetComponent<Renderer>().material.GetFloat("_EffectAmount"));
@@ -167,16 +172,17 @@ public class MenuShopTest
     [Fact]
     public void AShopTapAfterTheShopHintLeavesTheBonusMapButtonAsItIsNow()
     {
+        DateTime target = default;
         Enter(() =>
         {
             DataGame.SetMapCurrent(7); // the menu hints the shop
             PlayerPrefs.SetInt("TutorialUpgradeTower", 1);
             DataHero.BuyHero(ArmyBase.TypeArmy.heroKnight);
-            DateTime.Now.AddSeconds(3).SaveTime("TimeMapBonus");
+            (target = DateTime.Now.AddSeconds(3)).SaveTime("TimeMapBonus");
         });
         Play.Tap("ButtonShop");
         Play.Tap("ButtonCloseShop");
-        Host.Run(3);
+        AwayUntil(target);
         Play.Tap("ButtonShop");
         Assert.True(GameObject.Find("ButtonBonusMap").GetComponent<Collider2D>().enabled);
     }
