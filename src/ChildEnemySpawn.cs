@@ -67,9 +67,7 @@ public class ChildEnemySpawn : EnemyBase
 		while (t < tEnd)
 		{
 			x = x0 + v0 * t * Mathf.Cos(angle);
-			// Uses 4.8 rather than the 4.9 used to solve the flight, so the arc ends slightly off
-			// the target.
-			y = y0 + v0 * t * Mathf.Sin(angle) - 4.8f * t * t * gravityScale;
+			y = y0 + v0 * t * Mathf.Sin(angle) - 4.9f * t * t * gravityScale;
 			transform.position = new Vector3(x, y, transform.position.z);
 			t += Time.deltaTime * timeScale;
 			yield return null;

@@ -157,7 +157,7 @@ public class Enemy : EnemyBase
 		targetSeft.z = 0;
 		// Range grows by the target's sizeBody; vertical gap must also be under 2.5 sizeBody
 		// unless canAttackAOE.
-		return GetDistance(current, target) < ranger && (Mathf.Abs(current.transform.position.y - target.transform.position.y) < rangerFromCurent * 2.5f || canAttackAOE);
+		return Vector3.Distance(currentSeft, targetSeft) < ranger && (Mathf.Abs(current.transform.position.y - target.transform.position.y) < rangerFromCurent * 2.5f || canAttackAOE);
 	}
 	float GetDistance(GameObject g1, GameObject g2)
 	{
@@ -174,9 +174,9 @@ public class Enemy : EnemyBase
 			if (InRanger(gameObject, rival, ranger))
 			{
 				PlayAttack();
-				onAttack = false;
 			}
 		}
+		onAttack = false;
 	}
 
 	protected virtual void PlayAttack()

@@ -16,6 +16,8 @@ public class EnemyArrow : Enemy
 	/// </summary>
 	public override void EnemyAttack()
 	{
+		if (rival == null || !active)
+			return;
 		float angle = 0;
 		if (transform.position.x > rival.transform.position.x)
 		{

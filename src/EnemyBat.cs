@@ -80,7 +80,7 @@ public class EnemyBat : Enemy
 
     private void ThrowBat()
     {
-        if (this.active)
+        if (rival != null && this.active)
         {
             float rotate = 0;
 
@@ -100,12 +100,13 @@ public class EnemyBat : Enemy
 
     IEnumerator CreateBat(int countBat, float timeDelay)
     {
+        GameObject target = rival;
         for (int i = 0; i < countBat; i++)
         {
             GameObject bat = MyLib.PullingObject(listBat, batSource, true);
             bat.transform.position = positionAttack.position;
             bat.GetComponent<Bat>().damage = damage / countBat;
-            bat.GetComponent<Bat>().AttackRival(rival, layerRival);
+            bat.GetComponent<Bat>().AttackRival(target, layerRival);
             yield return new WaitForSeconds(timeDelay);
         }
 

@@ -88,8 +88,8 @@ public class HeroesTest
         bool enemyHurt = false;
         for (int frame = 0; frame < 60 * 60 && hero.active; frame++, Host.Step())
         {
-            hero.Hp = Mathf.Min(hero.Hp, 1); // worn down: the first blow kills it
             enemyHurt |= enemy.Hp < enemy.MaxHp;
+            if (enemyHurt) hero.Hp = Mathf.Min(hero.Hp, 1); // worn down once it has struck: the next blow kills it
         }
         Assert.True(enemyHurt);
         Assert.False(hero.active);
@@ -100,6 +100,25 @@ public class HeroesTest
         Assert.True(hero.active);
         Assert.Equal(hero.MaxHp, hero.Hp);
         Assert.Equal("", Text("HeroSlot1", "TextCountReborn"));
+    }
+
+    [Fact]
+    public void AnEnemyWhoseRivalStandsBeyondItsReachWalksOnOnceTheRivalFalls()
+    {
+        Battle(new[] { ArmyBase.TypeArmy.heroKnight });
+        Hero hero = HeroOf(ArmyBase.TypeArmy.heroKnight);
+        Play.Tap("HeroSlot1");
+        TapMap(new Vector3(0.5f, -0.3f));
+        Enemy enemy = null;
+        Until(() =>
+        {
+            foreach (Enemy e in Object.FindObjectsOfType<Enemy>()) e.ranger = 0.3f; // it reaches less far than it looks (0.6)
+            return (enemy = Object.FindObjectsOfType<Enemy>().FirstOrDefault(e => e.rival == hero.gameObject)) != null;
+        });
+        hero.Hit(hero.MaxHp);
+        Vector3 stopped = enemy.transform.position;
+        Host.Run(4);
+        Assert.True(enemy.active && enemy.rival == null && enemy.transform.position != stopped);
     }
 
     [Theory]

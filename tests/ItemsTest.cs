@@ -208,4 +208,18 @@ public class ItemsTest
         Host.Run(1);
         Assert.True(enemy.transform.position.x > enemy.listPoint[0].x);
     }
+
+    [Fact]
+    public void ACharmedEnemyKilledComesBackFromThePoolUncharmed()
+    {
+        Start((T.type4, 1));
+        EnemyBase enemy = Enemy();
+        Drag(T.type4, enemy.transform.position);
+        Assert.True(RunUntil(() => enemy.isEnchanted, 3));
+        enemy.Hit(enemy.MaxHp);
+        Assert.True(RunUntil(() => !enemy.gameObject.activeSelf, 5));
+        Assert.True(RunUntil(() => enemy.gameObject.activeSelf, 40));
+        Assert.False(enemy.isEnchanted);
+        Assert.Equal(1, enemy.skeletonAnimation.AnimationState.TimeScale);
+    }
 }
