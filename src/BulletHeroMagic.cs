@@ -29,9 +29,9 @@ public class BulletHeroMagic : MonoBehaviour
     private IEnumerator MoveControl(List<Vector3> listPoint, System.Action callBack, float timeDelay)
     {
         yield return new WaitForSeconds(timeDelay);
-        // Only the first four fifths of the curve are followed. The index advances by the integer
-        // time scale, so at timeScale 2 every other point is skipped.
-        for (int i = 0; i < listPoint.Count * 4f / 5f; i += (int)Time.timeScale)
+        // Only the first four fifths of the curve are followed. The index advances by the time
+        // scale, so at timeScale 2 every other point is skipped.
+        for (float i = 0; i < listPoint.Count * 4f / 5f; i += Time.timeScale)
         {
             // If the rival dies mid-flight, the bullet is hidden for a second and then
             // deactivated, which ends this coroutine.
@@ -41,7 +41,7 @@ public class BulletHeroMagic : MonoBehaviour
                 yield return new WaitForSeconds(1f);
                 gameObject.SetActive(false);
             }
-            transform.position = listPoint[i];
+            transform.position = listPoint[(int)i];
             yield return null;
         }
 
@@ -63,6 +63,14 @@ public class BulletHeroMagic : MonoBehaviour
         if(rival != null && rival.active)
         {
             rival.Hit(damage, attacker);
+            // The bullet that kills the rival earns the hero 50 experience.
+            if (!rival.active)
+            {
+                ArmyBase.TypeArmy typeArmy = attacker.GetComponent<Hero>().typeArmy;
+                int exAcc = DataHero.GetExpAcc(typeArmy);
+                exAcc += 50;
+                DataHero.SetExpAcc(typeArmy, exAcc);
+            }
         }
         
         AudioManager.PlayStatic("BulletHeroMagic");

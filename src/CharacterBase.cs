@@ -361,6 +361,8 @@ public class CharacterBase : MonoBehaviour
     {
         skeletonAnimation.Skeleton.A = 1;
         skeletonAnimation.timeScale = 1;
+        // A freeze or slow stopped by the fade leaves its time scale behind.
+        skeletonAnimation.AnimationState.TimeScale = 1;
     }
 
     #endregion

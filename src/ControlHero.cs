@@ -197,9 +197,8 @@ public class ControlHero : MonoBehaviour
     bool HasUI()
     {
         Ray ray = ObjectManager.instance.cameraUI.ScreenPointToRay(Input.mousePosition);
-        // The int is passed as the distance argument, not the layer mask; any hit means the
-        // pointer is over UI.
-        RaycastHit2D[] hitObject = Physics2D.RaycastAll(ray.origin, ray.direction, (int)ObjectManager.instance.layerUI);
+        // Any hit on the UI layer means the pointer is over UI.
+        RaycastHit2D[] hitObject = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity, ObjectManager.instance.layerUI);
         return hitObject != null && hitObject.Length > 0;
     }
     void OnExit(GameObject button)
@@ -278,8 +277,9 @@ public class ControlHero : MonoBehaviour
                         Vector3 center = heroPositionMove;
                         // With no path, search rings of growing radius (0.1 steps, 1 degree
                         // around) for a wall-free point inside x ±6, y ±5, then ask for a path
-                        // again; the loop runs until a path is found.
-                        while(listVector3 == null || listVector3.Count == 0)
+                        // again; the search ends past the box's diagonal (16), and with no path the
+                        // hero stays.
+                        while((listVector3 == null || listVector3.Count == 0) && test < 16)
                         {
                             Wall wall = null;
                             do
@@ -308,7 +308,7 @@ public class ControlHero : MonoBehaviour
                                     }
                                 }
                             }
-                            while(wall != null);
+                            while(wall != null && test < 16);
                             listVector3 = GridController.GetLisPosMove(HeroControl.transform.position, heroPositionMove);
                         }
                         if(listVector3 != null && listVector3.Count > 0)

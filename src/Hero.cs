@@ -279,7 +279,7 @@ public class Hero : ArmyBase {
                     countTime = 0.5f;
                 }
             }
-            else if (rival.activeSelf && rival.GetComponent<CharacterBase>().active && MyLib.InRanger(positionFlag, rival.transform.position, distanceCheckAttack, 0.7f) && CanLookAt(rival.GetComponent<CharacterBase>()))
+            else if (rival.activeSelf && rival.GetComponent<CharacterBase>().active && MyLib.InRanger(positionFlag, rival.transform.position, distanceCheckAttack + rival.GetComponent<CharacterBase>().sizeBody, 0.7f) && CanLookAt(rival.GetComponent<CharacterBase>()))
             {
                 countTime = timeAttack;
                 onAttack = true;

@@ -239,7 +239,7 @@ public class HeroArrow : Hero
         // The dragon projectile faces left, via a 180 rotation, when the target is left of the
         // spawn point.
         float angle = skillHero.transform.position.x > position.x ? 180 : 0;
-        skillHero.transform.rotation = Quaternion.Euler(angle, 0, 0);
+        skillHero.transform.rotation = Quaternion.Euler(0, angle, 0);
 
         // Skill damage is damage × arrXDamageSkill[1] × (2 + level) / 2. For example, level 0
         // gives 1× the multiplier and level 2 gives 2×.

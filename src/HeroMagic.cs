@@ -96,14 +96,6 @@ public class HeroMagic : Hero
                 // 300/600 = 0.5 s for the last, so the ring fires in sequence.
                 bullet.GetComponent<BulletHeroMagic>().Fire(posRival, target, callBack, i / 600f);
             }
-            // Checked right after the bullets are fired; when the rival is already inactive, the
-            // hero gains 50 experience.
-            if (!rival.GetComponent<CharacterBase>().active)
-            {
-                int exAcc = DataHero.GetExpAcc(typeArmy);
-                exAcc += 50;
-                DataHero.SetExpAcc(typeArmy, exAcc);
-            }
         }
     }
     public override void SkillAction()

@@ -142,7 +142,7 @@ public class HeroPurpleDemon : Hero
 				damagePhysic = 2 * damage;
 				callBack = CallCritEffect;
 			}
-            if(trackEntry.Animation.Name == stateAttackSkill3)
+            if(trackEntry.Animation.Name == stateAttackSkill3 && rival != null)
             {
                 HeroUseSkill3();
             }
@@ -420,8 +420,8 @@ public class HeroPurpleDemon : Hero
         skill3.transform.position = positionAttackSkill.position;
         Vector3 dir;
         dir = new Vector3();
-        // Skill 3 always fires horizontally toward the rival; it is triggered by the attack event,
-        // which requires a rival.
+        // Skill 3 always fires horizontally toward the rival; the attack event fires it only while
+        // there is a rival.
         if(transform.position.x < rival.transform.position.x)
         {
             dir = new Vector3(1, 0, 0);

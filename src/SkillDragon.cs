@@ -48,14 +48,14 @@ public class SkillDragon : MonoBehaviour
 
 	private IEnumerator Move(List<Vector3> listPoint)
 	{
-		int i = 0;
+		float i = 0;
 		while (i < listPoint.Count)
 		{
-			MyLib.LookAt(base.gameObject, listPoint[i]);
-			base.transform.position = listPoint[i];
+			MyLib.LookAt(base.gameObject, listPoint[(int)i]);
+			base.transform.position = listPoint[(int)i];
 			yield return null;
-			// Higher timeScale skips points; below 1 it truncates to 0 and the dragon stalls.
-			i += (int)Time.timeScale;
+			// Higher timeScale skips points; below 1 the fractions add up to the next point.
+			i += Time.timeScale;
 		}
 		OnCollisionEndPoint();
 	}
@@ -75,12 +75,12 @@ public class SkillDragon : MonoBehaviour
 		gameObject.GetComponent<EffectManager>().Off(2f);
 		base.transform.position += new Vector3(0f, 0f, -1000f);
 		GetComponent<EffectManager>().Off(3f);
-		// Scrolling is disabled while the camera shakes; the callback restores the earlier value.
-		bool flag = GameManager.instance.CanScrollScreen;
+		// Scrolling is disabled while the camera shakes and enabled again when the shake ends, as
+		// for the other explosions.
 		GameManager.instance.CanScrollScreen = false;
 		ObjectManager.instance.cameraView.GetComponent<G_Camera>().Vibrate(0.5f, 0.5f, 0f, delegate
 		{
-			GameManager.instance.CanScrollScreen = flag;
+			GameManager.instance.CanScrollScreen = true;
 		});
 		AudioManager.PlayStatic("DragonExplosion");
 		base.gameObject.SetActive(false);

@@ -77,6 +77,51 @@ public class HeroesTest
     }
 
     [Fact]
+    public void AHeroSentFromWhereNoPathLeadsStaysAndTheGameGoesOn()
+    {
+        Battle(new[] { ArmyBase.TypeArmy.heroKnight });
+        Hero hero = HeroOf(ArmyBase.TypeArmy.heroKnight);
+        hero.transform.position = GameObject.Find("Wall").transform.position; // inside the rock: no path leads out
+        Host.Press(OnMap(hero.transform.position));
+        Host.Step();
+        Host.MovePointer(OnMap(new Vector3(0, 0)));
+        Host.Step();
+        Host.Release();
+        Host.Run(1);
+        Assert.Equal((-5f, -0.5f), (hero.transform.position.x, hero.transform.position.y));
+    }
+
+    [Fact]
+    public void AHeroKeepsARivalThatItsRangeReachesOnlyWithTheRivalsBody()
+    {
+        Battle(new[] { ArmyBase.TypeArmy.heroArrow });
+        Hero hero = HeroOf(ArmyBase.TypeArmy.heroArrow);
+        EnemyBase enemy = EnemyInField();
+        enemy.FreezeMove(60);
+        enemy.MaxHp = 1e6f;
+        Play.Tap("HeroSlot1");
+        TapMap(enemy.transform.position + new Vector3(hero.distanceCheckAttack + enemy.sizeBody / 2, 0));
+        Until(() => hero.rival == enemy.gameObject);
+        for (int frame = 0; frame < 60 * 5; frame++, Host.Step()) Assert.Equal(enemy.gameObject, hero.rival);
+    }
+
+    [Fact]
+    public void TheMagesBulletThatKillsItsRivalEarnsHimFiftyExperience()
+    {
+        Battle(new[] { ArmyBase.TypeArmy.heroMagic });
+        Hero hero = HeroOf(ArmyBase.TypeArmy.heroMagic);
+        EnemyBase enemy = EnemyInField();
+        enemy.FreezeMove(60);
+        Play.Tap("HeroSlot1");
+        TapMap(enemy.transform.position + new Vector3(hero.transform.position.x < enemy.transform.position.x ? -1.2f : 1.2f, 0)); // in his range, clear of his orbs
+        Until(() => hero.rival == enemy.gameObject);
+        enemy.Hp = 1;
+        int exp = DataHero.GetExpAcc(ArmyBase.TypeArmy.heroMagic);
+        Until(() => !enemy.active);
+        Assert.Equal(exp + 50, DataHero.GetExpAcc(ArmyBase.TypeArmy.heroMagic));
+    }
+
+    [Fact]
     public void HeroesAndEnemiesHurtEachOtherAndADeadHeroComesBackAfterFifteenSeconds()
     {
         Battle(new[] { ArmyBase.TypeArmy.heroArrow });
@@ -130,6 +175,22 @@ public class HeroesTest
         float before = mask.fillAmount;
         Host.Run(1);
         Assert.Equal(1 / DataArmy.GetInfo(type).timeSkill, before - mask.fillAmount, 0.0001);
+    }
+
+    [Fact]
+    public void TheScreenScrollsAgainAfterTheDragonsShakeThoughAHeroWasHeldWhenItFell()
+    {
+        Battle(new[] { ArmyBase.TypeArmy.heroArrow });
+        Hero hero = HeroOf(ArmyBase.TypeArmy.heroArrow);
+        EnemyBase enemy = EnemyInField();
+        Play.Tap("SkillHero1");
+        TapMap(enemy.transform.position);
+        Until(() => ControlHero.Instance.SkillHero == null);
+        Host.Press(OnMap(hero.GetBodyPosition())); // holds the hero
+        Until(() => enemy.Hp < enemy.MaxHp);
+        Host.Release();
+        Host.Run(1);
+        Assert.True(GameManager.instance.CanScrollScreen);
     }
 
     [Fact]

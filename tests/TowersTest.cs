@@ -259,6 +259,21 @@ public class TowersTest
     }
 
     [Fact]
+    public void ASoldierKilledWhileSlowedComesBackAnimatingAtFullSpeed()
+    {
+        StartBattle();
+        Build(Soldier, Slot(1));
+        Host.Run(1);
+        Army soldier = Object.FindObjectsOfType<Army>().First();
+        soldier.Slow(5); // as the icy bird's ball slows it
+        soldier.Hit(10000);
+        for (int frame = 0; frame < 60 * 5 && soldier.gameObject.activeSelf; frame++) Host.Step();
+        for (int frame = 0; frame < 60 * 30 && !soldier.gameObject.activeSelf; frame++) Host.Step();
+        Host.Step();
+        Assert.Equal(1, soldier.skeletonAnimation.AnimationState.TimeScale);
+    }
+
+    [Fact]
     public void TwoMagicTowersOfASlotBothHealWithTheirSecondBranch()
     {
         StartBattle();

@@ -180,6 +180,9 @@ public static partial class Scenes
 
         HeroSlots(ui, controlHero, boardWin, boardInfoHeroEndGame);
         LoadingDoor(ui);
+        // What the UI camera shows is on the UI layer (ObjectManager.layerUI), the buttons made later too.
+        foreach (GameObject root in new[] { ui, nextWaveSource, itemSource })
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("UI");
     }
 
     // The win board: the stars, Replay and Home (Home shows the heroes' experience first when there
