@@ -63,12 +63,12 @@ public class EnemyBase : CharacterMove
         DataEnemy.Info info = DataEnemy.GetInfo(typeEnemy);
         // Must be set before base.OnEnable, which may copy the default into the live road speed.
         speedMoveFollowRoadDefault = info.speedMoveOnRoad;
-        // A pooled enemy disabled while enchanted comes back with its speed and animation undone.
+        // A pooled enemy disabled while enchanted comes back with its speed undone (its animation's
+        // time scale is reset with the skeleton's initialisation).
         if (isEnchanted)
         {
             isEnchanted = false;
             speedMove = speedMoveDefault;
-            skeletonAnimation.AnimationState.TimeScale = 1;
         }
         base.OnEnable();
         
