@@ -27,20 +27,19 @@ public class SkillDragon : MonoBehaviour
 	{
 		List<Vector3> list = new List<Vector3>();
 		Vector3 position = base.transform.position;
-		Vector3 vector = base.transform.position + new Vector3(0f, 2f, 0f);
+		Vector3 positionTop = base.transform.position + new Vector3(0f, 2f, 0f);
 		// Sign toward the target; the middle control points swing behind the dragon before it
 		// dives.
-		int num = ((!(positionTarget.x > position.x)) ? (-1) : 1);
-		Vector3 item = new Vector3((float)vector.x - (float)num * 1f, positionTarget.y + 2f, position.z);
-		Vector3 item2 = new Vector3((float)vector.x - (float)num * 2f, positionTarget.y + 1f, positionTarget.z);
-		Vector3 item3 = new Vector3(positionTarget.x, positionTarget.y + 3f, positionTarget.z);
-		Vector3 item4 = positionTarget;
+		int direction = ((!(positionTarget.x > position.x)) ? (-1) : 1);
+		Vector3 positionBehindNear = new Vector3(positionTop.x - direction * 1f, positionTarget.y + 2f, position.z);
+		Vector3 positionBehindFar = new Vector3(positionTop.x - direction * 2f, positionTarget.y + 1f, positionTarget.z);
+		Vector3 positionAboveTarget = new Vector3(positionTarget.x, positionTarget.y + 3f, positionTarget.z);
 		list.Add(position);
-		list.Add(vector);
-		list.Add(item);
-		list.Add(item2);
-		list.Add(item3);
-		list.Add(item4);
+		list.Add(positionTop);
+		list.Add(positionBehindNear);
+		list.Add(positionBehindFar);
+		list.Add(positionAboveTarget);
+		list.Add(positionTarget);
 		// The step comes from the frame time when fired.
 		List<Vector3> listPoint = Bezier.GetListPositionCurve(list.ToArray(), 5f * Time.unscaledDeltaTime);
 		StartCoroutine(Move(listPoint));
@@ -63,16 +62,14 @@ public class SkillDragon : MonoBehaviour
 	private void OnCollisionEndPoint()
 	{
 		// Everything in the circle is hit, with no distance filter.
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, rangerBullet, layerEnemy);
-		for (int i = 0; i < array.Length; i++)
+		Collider2D[] cols = Physics2D.OverlapCircleAll(base.transform.position, rangerBullet, layerEnemy);
+		for (int i = 0; i < cols.Length; i++)
 		{
-			Vector3 position = array[i].transform.position;
-			position.z = base.transform.position.z;
-			array[i].GetComponent<CharacterBase>().Hit(damage, attacker);
+			cols[i].GetComponent<CharacterBase>().Hit(damage, attacker);
 		}
-		GameObject gameObject = MyLib.PullingObject(listEffect, effectSource, true);
-		gameObject.transform.position = base.transform.position;
-		gameObject.GetComponent<EffectManager>().Off(2f);
+		GameObject effect = MyLib.PullingObject(listEffect, effectSource, true);
+		effect.transform.position = base.transform.position;
+		effect.GetComponent<EffectManager>().Off(2f);
 		base.transform.position += new Vector3(0f, 0f, -1000f);
 		GetComponent<EffectManager>().Off(3f);
 		// Scrolling is disabled while the camera shakes and enabled again when the shake ends, as
