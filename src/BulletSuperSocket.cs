@@ -48,16 +48,14 @@ public class BulletSuperSocket : MonoBehaviour
 	public virtual void OnCollision()
 	{
 		// Everything touching the 1-unit circle is hit, with no distance filter.
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, 1f, layerEnemy);
-		for (int i = 0; i < array.Length; i++)
+		Collider2D[] cols = Physics2D.OverlapCircleAll(base.transform.position, 1f, layerEnemy);
+		for (int i = 0; i < cols.Length; i++)
 		{
-			Vector3 position = array[i].transform.position;
-			position.z = base.transform.position.z;
-			array[i].GetComponent<CharacterBase>().Hit(damage);
+			cols[i].GetComponent<CharacterBase>().Hit(damage);
 		}
-		GameObject gameObject = MyLib.PullingObject(listEffectCollision, effectCollsionSource, true);
-		gameObject.transform.position = base.transform.position;
-		gameObject.GetComponent<EffectManager>().Off(3f);
+		GameObject effectCollision = MyLib.PullingObject(listEffectCollision, effectCollsionSource, true);
+		effectCollision.transform.position = base.transform.position;
+		effectCollision.GetComponent<EffectManager>().Off(3f);
 		AudioManager.PlayStatic("BoomCannon");
 		base.gameObject.SetActive(false);
 	}

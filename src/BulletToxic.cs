@@ -12,19 +12,17 @@ public class BulletToxic : BulletSuperSocket
 	public override void OnCollision()
 	{
 		// A smaller 0.3 impact radius than the plain bomb.
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, 0.3f, layerEnemy);
-		for (int i = 0; i < array.Length; i++)
+		Collider2D[] cols = Physics2D.OverlapCircleAll(base.transform.position, 0.3f, layerEnemy);
+		for (int i = 0; i < cols.Length; i++)
 		{
-			Vector3 position = array[i].transform.position;
-			position.z = base.transform.position.z;
-			array[i].GetComponent<CharacterBase>().Hit(damage);
+			cols[i].GetComponent<CharacterBase>().Hit(damage);
 		}
-		GameObject gameObject = MyLib.PullingObject(listToxic, toxicSource, true);
-		gameObject.transform.position = base.transform.position;
+		GameObject toxic = MyLib.PullingObject(listToxic, toxicSource, true);
+		toxic.transform.position = base.transform.position;
 		// The cloud deals a fraction of the impact damage: 50 gives 20.
-		gameObject.GetComponent<Toxic>().damage = damage / 2.5f;
-		gameObject.GetComponent<Toxic>().layerRival = layerEnemy;
-		gameObject.GetComponent<Toxic>().Action(10f);
+		toxic.GetComponent<Toxic>().damage = damage / 2.5f;
+		toxic.GetComponent<Toxic>().layerRival = layerEnemy;
+		toxic.GetComponent<Toxic>().Action(10f);
 		// Like the cannon shell, it moves out of view and stays active two seconds.
 		StartCoroutine(OffDelay());
 	}

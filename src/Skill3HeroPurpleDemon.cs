@@ -26,13 +26,13 @@ public class Skill3HeroPurpleDemon : MonoBehaviour
 		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
 		// Only an x of exactly 1 faces right; any other value faces left.
 		base.transform.rotation = Quaternion.Euler(0f, 0f, (!(direction.x == 1f)) ? 180 : 0);
-		float A2 = 1f;
+		float alpha = 1f;
 		// Alpha falls 0.1 per frame, so the slash lives about ten frames, whatever the frame rate.
-		while (A2 > 0f)
+		while (alpha > 0f)
 		{
-			A2 -= 0.1f;
+			alpha -= 0.1f;
 			base.transform.Translate(Vector3.right * Time.deltaTime * 6f);
-			spriteRenderer.color = new Color(1f, 1f, 1f, A2);
+			spriteRenderer.color = new Color(1f, 1f, 1f, alpha);
 			// Runs every frame, so a target staying inside the circle is hit on each frame.
 			FindRivalAndAttack();
 			yield return null;
@@ -42,15 +42,15 @@ public class Skill3HeroPurpleDemon : MonoBehaviour
 
 	private void FindRivalAndAttack()
 	{
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, 0.5f, layerRival);
-		for (int i = 0; i < array.Length; i++)
+		Collider2D[] cols = Physics2D.OverlapCircleAll(base.transform.position, 0.5f, layerRival);
+		for (int i = 0; i < cols.Length; i++)
 		{
-			if (array[i].GetComponent<CharacterBase>() != null)
+			if (cols[i].GetComponent<CharacterBase>() != null)
 			{
-				CharacterBase component = array[i].GetComponent<CharacterBase>();
-				if (component.active)
+				CharacterBase character = cols[i].GetComponent<CharacterBase>();
+				if (character.active)
 				{
-					component.Hit(damage, hero);
+					character.Hit(damage, hero);
 				}
 			}
 		}
