@@ -18,7 +18,7 @@ public class EnemyHeal : Enemy
         Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, ranger, layerRival);
         for (int i = 0; i < cols.Length; i++)
         {
-            CharacterBase script = cols[i].GetComponent<CharacterBase>() as CharacterBase;
+            CharacterBase script = cols[i].GetComponent<CharacterBase>();
             if (script.Hp > 0 && script.Hp < script.MaxHp)
             {
                 GameObject effect = MyLib.PullingObject(listEffectHeal, effectHealSource, true);
