@@ -103,12 +103,12 @@ public class ChildEnemySpawn : EnemyBase
 			yield return new WaitUntil(() => !isEnchanted);
 			// Checks for a rival once per second; the first one found ends the scan, and the
 			// minion then chases it.
-			var cols = Physics2D.OverlapCircle(transform.position, distanceCheckAttack, layerRival);
-			if (cols != null)
+			var col = Physics2D.OverlapCircle(transform.position, distanceCheckAttack, layerRival);
+			if (col != null)
 			{
 				speedMoveFollowRoad = 0;
-				rivalScript = cols.GetComponent<CharacterBase>();
-				Move(cols.transform, 1,
+				rivalScript = col.GetComponent<CharacterBase>();
+				Move(col.transform, 1,
 			() => AttackRival(),
 			() => DisActive(),
 			() => rivalScript.active && active);
