@@ -384,12 +384,10 @@ public class BossIcyBird : EnemyBase
     /// </summary>
     Vector3 GetPositionAttack2(Vector3 A, Vector3 B, float d) {
         A.z = B.z;
-        Vector3 vector = new Vector3();
         Vector3 u = B - A;
         float t = u.magnitude;
         Vector3 kq = d * u / t;
-        vector = kq + A;
-        return vector;
+        return kq + A;
     }
 
     void Attack3() {
