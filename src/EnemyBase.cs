@@ -107,10 +107,10 @@ public class EnemyBase : CharacterMove
 
     IEnumerator EnchantedControl(float timeEnchanted)
     {
-        float time1 = Time.time;
+        float timeStart = Time.time;
 
-        // Time spent frozen still counts against the enchant duration, since time1 is taken before
-        // this wait.
+        // Time spent frozen still counts against the enchant duration, since timeStart is taken
+        // before this wait.
         yield return new WaitUntil(() => !isFreezeMove);
         // Only the first enchant halves and reverses speed and animation, so a restart does not
         // halve again.
@@ -125,9 +125,9 @@ public class EnemyBase : CharacterMove
 
         // Remaining time after a freeze; e.g. 4 s enchant with 1.5 s frozen leaves 2.5 s, never
         // below zero.
-        float time2 = timeEnchanted - (Time.time - time1);
-        time2 = Mathf.Max(time2, 0);
-        yield return new WaitForSeconds(time2);
+        float timeLeft = timeEnchanted - (Time.time - timeStart);
+        timeLeft = Mathf.Max(timeLeft, 0);
+        yield return new WaitForSeconds(timeLeft);
 
 
         speedMoveFollowRoad = speedMoveFollowRoadDefault;
