@@ -154,8 +154,8 @@ public class PetHeroArcher : MonoBehaviour {
         Vector3 end =  rival.GetComponent<CharacterBase>().GetBodyPosition() ;
         // The path goes from the pet to the rival body, rises by 1 unit, and comes back to the
         // start.
-        Vector3[] flag = new Vector3[]{transform.position , end , end + new Vector3(0,1f,0) , transform.position };
-        var listPos = Bezier.GetListPositionCurve(flag , 0.01f);
+        Vector3[] pointsCurve = new Vector3[]{transform.position , end , end + new Vector3(0,1f,0) , transform.position };
+        var listPos = Bezier.GetListPositionCurve(pointsCurve , 0.01f);
         if(hit == null)
         {
             hit = Instantiate(hitSource);
