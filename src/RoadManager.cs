@@ -36,8 +36,8 @@ public class RoadManager : MonoBehaviour
 		int countGroundRoad = 0;
 		for (int i = 0; i < transform.childCount; i ++) {
 			if (transform.GetChild(i).GetComponent<Road>()) {
-				bool road = transform.GetChild(i).GetComponent<Road>().hasFly;
-				if (road) {
+				bool hasFly = transform.GetChild(i).GetComponent<Road>().hasFly;
+				if (hasFly) {
 					countFlyRoad ++;
 				} else {
 					countGroundRoad ++;
@@ -58,8 +58,8 @@ public class RoadManager : MonoBehaviour
 		// Register flag of road
 		for (int i = 0; i < transform.childCount; i ++) {
 			if (transform.GetChild(i).GetComponent<Road>()) {
-				bool road = transform.GetChild(i).GetComponent<Road>().hasFly;
-				if (!road) {
+				bool hasFly = transform.GetChild(i).GetComponent<Road>().hasFly;
+				if (!hasFly) {
 					allFlag[countGroundRoad2] = new List<Transform>();
 					// Flag order is the child order under each road, so reordering children in the
 					// hierarchy changes the enemy route.
