@@ -273,18 +273,18 @@ public class ControlHero : MonoBehaviour
                         hero.StopCheckAttack();
                         hero.StopMove();
                         hero.StopMovetoFlag();
-                        float test = 0;
+                        float radius = 0;
                         Vector3 center = heroPositionMove;
                         // With no path, search rings of growing radius (0.1 steps, 1 degree
                         // around) for a wall-free point inside x ±6, y ±5, then ask for a path
                         // again; the search ends past the box's diagonal (16), and with no path the
                         // hero stays.
-                        while((listVector3 == null || listVector3.Count == 0) && test < 16)
+                        while((listVector3 == null || listVector3.Count == 0) && radius < 16)
                         {
                             Wall wall = null;
                             do
                             {
-                                test += 0.1f;
+                                radius += 0.1f;
                                 Vector3 HerovectorStart = HeroControl.transform.position;
                                 HerovectorStart.z = center.z;
                                 // Starts the sweep at the angle facing the hero, so the nearest
@@ -297,7 +297,7 @@ public class ControlHero : MonoBehaviour
                                 for(float i = goc; i < goc + 360; i++)
                                 {
                                     float radian = i * Mathf.PI / 180;
-                                    heroPositionMove = center + new Vector3(Mathf.Cos(radian), Mathf.Sin(radian), 0) * test;
+                                    heroPositionMove = center + new Vector3(Mathf.Cos(radian), Mathf.Sin(radian), 0) * radius;
                                     if(heroPositionMove.x > -6 && heroPositionMove.x < 6 && heroPositionMove.y > -5 && heroPositionMove.y < 5)
                                     {
                                         wall = MyLib.GetTypeOnPosition<Wall>(heroPositionMove);
@@ -308,7 +308,7 @@ public class ControlHero : MonoBehaviour
                                     }
                                 }
                             }
-                            while(wall != null && test < 16);
+                            while(wall != null && radius < 16);
                             listVector3 = GridController.GetLisPosMove(HeroControl.transform.position, heroPositionMove);
                         }
                         if(listVector3 != null && listVector3.Count > 0)
