@@ -116,8 +116,8 @@ public class HeroPurpleDemon : Hero
 					int numRandom2 = Random.Range(1, 101);
 					// Crit chance in percent grows 3 per skill2 level: level 0 gives 8%, level 4
 					// gives 20%.
-					bool countArtack2 = numRandom2 <= 8 + levelSkill * 3;
-					if(countArtack2)
+					bool isCrit = numRandom2 <= 8 + levelSkill * 3;
+					if(isCrit)
 					{
 						stateAttack = stateAttack3;
 					}
