@@ -43,8 +43,8 @@ namespace BoardWiki
             {
                 ChangeDelay(() =>
                 {
-                    TipInfoItem enemyInfoItem = button.GetComponent<TipInfoItem>();
-                    ShowInfo(enemyInfoItem);
+                    TipInfoItem tipInfoItem = button.GetComponent<TipInfoItem>();
+                    ShowInfo(tipInfoItem);
                 });
             }
         }
