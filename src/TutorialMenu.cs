@@ -60,12 +60,12 @@ public class TutorialMenu : MonoBehaviour
 		// has index 1, the hint receives null.
 		yield return new WaitForSeconds(0.2f);
 		GameObject heroKnight = null;
-		BoardUpgradeHero.HeroItem[] array = UnityEngine.Object.FindObjectsOfType<BoardUpgradeHero.HeroItem>();
-		for (int i = 0; i < array.Length; i++)
+		BoardUpgradeHero.HeroItem[] heroItems = UnityEngine.Object.FindObjectsOfType<BoardUpgradeHero.HeroItem>();
+		for (int i = 0; i < heroItems.Length; i++)
 		{
-			if (array[i].index == 1)
+			if (heroItems[i].index == 1)
 			{
-				heroKnight = array[i].gameObject;
+				heroKnight = heroItems[i].gameObject;
 				break;
 			}
 		}
@@ -102,15 +102,15 @@ public class TutorialMenu : MonoBehaviour
 		// more than one of the first five hero types is owned.
 		if (DataGame.GetTypeHeroActive(1) < ArmyBase.TypeArmy.archer && PlayerPrefs.GetInt("HintSelectHero") == 0)
 		{
-			int num = 0;
+			int countHeroBought = 0;
 			for (int i = 0; i < 5; i++)
 			{
 				if (DataHero.IsBought((ArmyBase.TypeArmy)i))
 				{
-					num++;
+					countHeroBought++;
 				}
 			}
-			if (num > 1)
+			if (countHeroBought > 1)
 			{
 				PlayerPrefs.SetInt("HintSelectHero", 1);
 				this.SelectHero1();
@@ -135,13 +135,13 @@ public class TutorialMenu : MonoBehaviour
 		// Waiting one frame lets the hero popup spawn its items. If none is both open and not
 		// hidden, the chain stops here.
 		yield return new WaitForEndOfFrame();
-		HeroItemSelect[] array = UnityEngine.Object.FindObjectsOfType<HeroItemSelect>();
+		HeroItemSelect[] heroItemSelects = UnityEngine.Object.FindObjectsOfType<HeroItemSelect>();
 		GameObject buttonHeroItemSelect = null;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < heroItemSelects.Length; i++)
 		{
-			if (!array[i].Hide && array[i].Open)
+			if (!heroItemSelects[i].Hide && heroItemSelects[i].Open)
 			{
-				buttonHeroItemSelect = array[i].gameObject;
+				buttonHeroItemSelect = heroItemSelects[i].gameObject;
 				break;
 			}
 		}
