@@ -214,8 +214,8 @@ public class BoardUpgradeTower : MonoBehaviour
             DataGame.SetLevelTower(allInfoTowerDisplay[i].typeTower, 0);
         }
         int allStarObtain = 0;
-        int mapU = DataGame.GetMapCurrent();
-        for (int i = 0; i < mapU; i++)
+        int mapCurrent = DataGame.GetMapCurrent();
+        for (int i = 0; i < mapCurrent; i++)
         {
             allStarObtain = allStarObtain + DataGame.GetStar(i);
         }

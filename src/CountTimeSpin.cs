@@ -55,10 +55,10 @@ public class CountTimeSpin : MonoBehaviour
 
     public void ReduceTime()
     {
-        DateTime timeNow = countDownTime.GetTimeTarget();
+        DateTime timeTargetSaved = countDownTime.GetTimeTarget();
         // Takes two hours off the stored target, e.g. 8 hours left becomes 6. The field is also
         // updated because the running countdown loop compares against it.
-        timeTarget = timeNow.AddHours(-2);
+        timeTarget = timeTargetSaved.AddHours(-2);
 		countDownTime.timeTarget = timeTarget;
         countDownTime.SetTimeTarget(timeTarget);
     }

@@ -256,8 +256,8 @@ public class UIMenuManager : MonoBehaviour
                                 if (mapParent.GetChild(i).GetComponent<TargetChooseMap>() != null)
                                 {
                                     TargetChooseMap itemMap = mapParent.GetChild(i).GetComponent<TargetChooseMap>();
-                                    int countStar = itemMap.countMap - 1;
-                                    bool active = DataGame.GetStar(countStar) < 5 && countStar + 1 < DataGame.GetMapCurrent();
+                                    int indexMap = itemMap.countMap - 1;
+                                    bool active = DataGame.GetStar(indexMap) < 5 && indexMap + 1 < DataGame.GetMapCurrent();
                                     itemMap.ActiveTarget(active);
                                 }
                             }
