@@ -44,7 +44,7 @@ public class LuckySpine : MonoBehaviour {
     /// </summary>
     IEnumerator RotateControl (float endAngle) {
         // left spins with positive z (counter-clockwise), right with negative z.
-        int direct = ((int)side == 0 ? 1 : -1);
+        int direct = (side == Side.left ? 1 : -1);
         float jump = 0;
         while (jump < maxJump) {
             // Step grows by maxJump/2*deltaTime each frame; with maxJump 20 that is 0.5, so 40

@@ -183,8 +183,7 @@ namespace ValnoTec
         /// </summary>
         private Vector2 GetDirection()
         {
-            Vector2 direction = new Vector2((int)type, 1 - (int)type);
-            return direction;
+            return new Vector2((int)type, 1 - (int)type);
         }
 
         void Update()
