@@ -26,24 +26,24 @@ public class BoardUserFacebook : MonoBehaviour
 
     public void SetInfoFriend(Sprite avatar, string nameFriend)
     {
-        GameObject gameObject = null;
+        GameObject infoFriendGameObject = null;
         if (indexFriend < listInfoFriendGameObject.Count)
         {
-            gameObject = listInfoFriendGameObject[indexFriend];
+            infoFriendGameObject = listInfoFriendGameObject[indexFriend];
         }
         else
         {
-            gameObject = Instantiate(infoFriendDisplayGameObjectSource);
-            gameObject.transform.SetParent(infoFriendDisplayGameObjectSource.transform.parent);
-            listInfoFriendGameObject.Add(gameObject);
+            infoFriendGameObject = Instantiate(infoFriendDisplayGameObjectSource);
+            infoFriendGameObject.transform.SetParent(infoFriendDisplayGameObjectSource.transform.parent);
+            listInfoFriendGameObject.Add(infoFriendGameObject);
         }
-        gameObject.SetActive(true);
+        infoFriendGameObject.SetActive(true);
 
         Vector3 positionStart = infoFriendDisplayGameObjectSource.transform.localPosition;
         positionStart.y = indexFriend * -1.2f;
-        gameObject.transform.localPosition = positionStart;
+        infoFriendGameObject.transform.localPosition = positionStart;
 
-        gameObject.GetComponent<InfoUserDisplay>().Setup(avatar, nameFriend);
+        infoFriendGameObject.GetComponent<InfoUserDisplay>().Setup(avatar, nameFriend);
 
         float scaleY = indexFriend + 1 - 0.2f;
         scaleY = Mathf.Max(scaleY, 2.8f);
