@@ -60,7 +60,6 @@ public class CountDownTime : MonoBehaviour
     public DateTime GetTimeTarget()
     {
         DateTime time = new DateTime();
-        time = time.GetSaveTime(keySaveTime);
-        return time;
+        return time.GetSaveTime(keySaveTime);
     }
 }
