@@ -10,13 +10,13 @@ public class GizmosTexture : MonoBehaviour
         // Outlines the sprite bounds scaled by local scale, ignoring rotation and parent scale.
         Bounds bound = GetComponent<SpriteRenderer>().sprite.bounds;
         Vector3 scale = transform.localScale;
-        Vector3 t1 = transform.position + new Vector3(bound.min.x * scale.x, bound.min.y * scale.y, 0);
-        Vector3 t12 = transform.position + new Vector3(bound.min.x * scale.x , bound.max.y * scale.y, 0);
-        Vector3 t23 = transform.position + new Vector3(bound.max.x * scale.x , bound.max.y * scale.y , 0);
-        Vector3 t3 = transform.position + new Vector3(bound.max.x * scale.x , bound.min.y * scale.y , 0);
-        Gizmos.DrawLine(t1, t12);
-        Gizmos.DrawLine(t12, t23);
-        Gizmos.DrawLine(t23, t3);
-        Gizmos.DrawLine(t3, t1);
+        Vector3 bottomLeft = transform.position + new Vector3(bound.min.x * scale.x, bound.min.y * scale.y, 0);
+        Vector3 topLeft = transform.position + new Vector3(bound.min.x * scale.x , bound.max.y * scale.y, 0);
+        Vector3 topRight = transform.position + new Vector3(bound.max.x * scale.x , bound.max.y * scale.y , 0);
+        Vector3 bottomRight = transform.position + new Vector3(bound.max.x * scale.x , bound.min.y * scale.y , 0);
+        Gizmos.DrawLine(bottomLeft, topLeft);
+        Gizmos.DrawLine(topLeft, topRight);
+        Gizmos.DrawLine(topRight, bottomRight);
+        Gizmos.DrawLine(bottomRight, bottomLeft);
     }
 }
