@@ -4,10 +4,10 @@ public class Piano: MonoBehaviour {
     [SerializeField]
     int pitch = 0;
     AudioClip audioClip;
-    string[] array;
+    string[] keys;
     void Start() {
         audioClip = GetComponent<AudioSource>().clip;
-        array = new string[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0", "q", "w", "e", "r", "t", "y", "u", "i","o","p" };
+        keys = new string[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0", "q", "w", "e", "r", "t", "y", "u", "i","o","p" };
     }
 
     public void Play(int indexNote) {
@@ -17,12 +17,12 @@ public class Piano: MonoBehaviour {
             AudioSource audio = listAudio[i];
             // Pitch doubles every 6 steps, so one index is a whole tone: index 6 gives 2, index -6
             // gives 0.5.
-            float temp = Mathf.Pow(2, (float)indexNote / 6);
+            float notePitch = Mathf.Pow(2, (float)indexNote / 6);
             // Reuses a source that is idle or already at this pitch, so repeating a note restarts
             // it instead of stacking copies.
-            if (!audio.isPlaying || audio.pitch == temp) {
+            if (!audio.isPlaying || audio.pitch == notePitch) {
                 playing = true;
-                audio.pitch = temp;
+                audio.pitch = notePitch;
                 audio.Play();
                 break;
             }
@@ -38,8 +38,8 @@ public class Piano: MonoBehaviour {
     }
     void Update() {
         // Keys 1-0 then q-p map to indices 0-19, offset by the serialized pitch.
-        for (int i = 0; i < array.Length; i++) {
-            if (Input.GetKeyDown(array[i])) {
+        for (int i = 0; i < keys.Length; i++) {
+            if (Input.GetKeyDown(keys[i])) {
                 Play(pitch + i);
             }
         }
@@ -47,14 +47,14 @@ public class Piano: MonoBehaviour {
         float[] spectrum = new float[256];
         AudioListener.GetSpectrumData(spectrum, 0, FFTWindow.Triangle);
         for (int i = 0; i < spectrum.Length - 1; i++) {
-            float temp = spectrum[i] * 10;
-            Debug.DrawLine(new Vector3(i / 5f, 0), new Vector3(i / 5f, temp));
-            Debug.DrawLine(new Vector3(i / 5f, 0), new Vector3(i / 5f, -temp));
+            float level = spectrum[i] * 10;
+            Debug.DrawLine(new Vector3(i / 5f, 0), new Vector3(i / 5f, level));
+            Debug.DrawLine(new Vector3(i / 5f, 0), new Vector3(i / 5f, -level));
 
-            float temp1 = spectrum[i + 1] * 10;
+            float nextLevel = spectrum[i + 1] * 10;
 
-            Debug.DrawLine(new Vector3(i / 5f, temp), new Vector3((i + 1) / 5f, temp1), Color.cyan);
-            Debug.DrawLine(new Vector3(i / 5f, -temp), new Vector3((i + 1) / 5f, -temp1), Color.cyan);
+            Debug.DrawLine(new Vector3(i / 5f, level), new Vector3((i + 1) / 5f, nextLevel), Color.cyan);
+            Debug.DrawLine(new Vector3(i / 5f, -level), new Vector3((i + 1) / 5f, -nextLevel), Color.cyan);
         }
     }
 }
