@@ -557,15 +557,15 @@ public class Tutorials1Manager : MonoBehaviour
     /// </summary>
     private bool Condition()
     {
-        bool falg = true;
+        bool noPopUpOpen = true;
         for (int i = 0; i < popUp.Length; i++)
         {
             if (popUp[i].activeSelf)
             {
-                falg = false;
+                noPopUpOpen = false;
             }
         }
-        return falg && !IsAction && heroControl == null && !handTutorial.gameObject.activeSelf && fortressItemControl == null && additionFortressManager == null;
+        return noPopUpOpen && !IsAction && heroControl == null && !handTutorial.gameObject.activeSelf && fortressItemControl == null && additionFortressManager == null;
     }
     [HideInInspector]
     public bool scrollScreen;
@@ -677,15 +677,15 @@ public class Tutorials1Manager : MonoBehaviour
     private Hero heroControl;
     bool ConditionControlHero()
     {
-        bool tempFlag = false;
+        bool popUpOpen = false;
         for (int i = 0; i < popUp.Length; i++)
         {
             if (popUp[i].activeSelf)
             {
-                tempFlag = true;
+                popUpOpen = true;
             }
         }
-        return !IsAction && !tempFlag;
+        return !IsAction && !popUpOpen;
     }
     private void OnTouchDown()
     {
@@ -715,10 +715,10 @@ public class Tutorials1Manager : MonoBehaviour
         // item, not only additionFortressManagers[3].
         if (button.GetComponent<AdditionFortressManager>() == additionFortressManagers[3] && countStep == 3 || countStep == 4)
         {
-            AdditionFortressManager temp = button.GetComponent<AdditionFortressManager>();
-            if (temp != null)
+            AdditionFortressManager additionFortress = button.GetComponent<AdditionFortressManager>();
+            if (additionFortress != null)
             {
-                fortressItemControl = temp.CreateItem();
+                fortressItemControl = additionFortress.CreateItem();
                 handTutorial.Off();
             }
 
@@ -730,12 +730,12 @@ public class Tutorials1Manager : MonoBehaviour
     {
         if (heroControl != null && heroControl.active && !IsAction)
         {
-            bool flag = false;
+            bool hintAgain = false;
             Vector3 position = GetMousePosition(cameraView);
             position.z = heroControl.transform.position.z;
             if (Vector3.Distance(position, heroControl.transform.position) > 0.2f)
             {
-                flag = true;
+                hintAgain = true;
                 // Z follows Y so sprites lower on screen are drawn in front.
                 position.z = position.y;
                 heroControl.GetComponent<Hero>().VoiceAction();
@@ -743,26 +743,26 @@ public class Tutorials1Manager : MonoBehaviour
                 {
                     heroControl.Move(flag2.position, heroControl.speedMove, new System.Action[] { OnStep2Complete });
                     IsAction = true;
-                    flag = false;
+                    hintAgain = false;
                     heroControl.positionFlag = position;
                 }
                 else if (Vector3.Distance(position, flag4.position) < 0.5f && countStep == 1)
                 {
                     heroControl.Move(position, heroControl.speedMove, new System.Action[] { heroControl.CheckAttack, OnStep4Complete });
                     IsAction = true;
-                    flag = false;
+                    hintAgain = false;
                     heroControl.positionFlag = position;
                 }
                 if (countStep == 4)
                 {
                     heroControl.Move(position, heroControl.speedMove, new System.Action[] { heroControl.CheckAttack });
-                    flag = false;
+                    hintAgain = false;
                     heroControl.positionFlag = position;
                 }
                 heroControl.SetActiveRanger(false);
                 heroControl = null;
             }
-            if (flag)
+            if (hintAgain)
             {
                 handTutorial.HintAgain();
             }
