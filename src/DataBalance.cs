@@ -38,11 +38,9 @@ public class DataBalance : MonoBehaviour
 
     public static int GetCostUpgradeExp(int levelExp)
     {
-        int cost = 0;
         // Doubles per level: level 1 costs 80, level 2 160, level 3 320. Level 0 gives 40 and
         // large levels overflow int.
-        cost = (int)(80 * Mathf.Pow(2, levelExp - 1));
-        return cost;
+        return (int)(80 * Mathf.Pow(2, levelExp - 1));
     }
 
     public static float GetRatioSkill3(ArmyBase.TypeArmy typeArmy)

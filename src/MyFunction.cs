@@ -112,8 +112,7 @@ public class MyLib : MonoBehaviour
     }
     public static GameObject PullingObject(List<GameObject> listPulling, GameObject source)
     {
-        GameObject new_obj = PullingObject(listPulling, source, true);
-        return new_obj;
+        return PullingObject(listPulling, source, true);
     }
     /// <summary>
     /// Reuses the first inactive entry in the pool. It only instantiates and appends when every
@@ -298,8 +297,7 @@ public class MyLib : MonoBehaviour
     public static Vector3 GetOutSide(Vector3 position,Vector3 positionTarget,float distance)
     {
         float a = Vector3.Distance(position, positionTarget);
-        var vector = (positionTarget - position) * ((a + distance) / a) + position;
-        return vector;
+        return (positionTarget - position) * ((a + distance) / a) + position;
     }
     /// <summary>
     /// Maps a point through screen space so it keeps the same on-screen spot as seen by another
@@ -522,8 +520,7 @@ public static class Extension
     /// </summary>
     public static string LogString(this System.TimeSpan timeSpan)
     {
-        var a = string.Empty + GetStructTime(timeSpan.Hours) + ":" + GetStructTime(timeSpan.Minutes) + ":" + GetStructTime(timeSpan.Seconds);
-        return a;
+        return string.Empty + GetStructTime(timeSpan.Hours) + ":" + GetStructTime(timeSpan.Minutes) + ":" + GetStructTime(timeSpan.Seconds);
     }
     static string GetStructTime(int t)
     {

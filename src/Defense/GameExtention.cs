@@ -11,8 +11,7 @@ namespace Defense
         public static LayerMask GetLayerMask(this GameObject g)
         {
             // Returns a mask holding only this object's own layer.
-            LayerMask layerMask = LayerMask.GetMask(new string[] { LayerMask.LayerToName(g.layer) });
-            return layerMask;
+            return LayerMask.GetMask(new string[] { LayerMask.LayerToName(g.layer) });
         }
         public static void SetOff(this GameObject g, bool active)
         {

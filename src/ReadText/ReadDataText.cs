@@ -42,8 +42,7 @@ namespace ReadText
         {
             get
             {
-                SystemLanguage temtp = SystemLanguage.English;
-                return (SystemLanguage)PlayerPrefs.GetInt("SaveLanguage", (int)temtp);
+                return (SystemLanguage)PlayerPrefs.GetInt("SaveLanguage", (int)SystemLanguage.English);
             }
             // Saves the new value, then refreshes existing SetText objects so they read it.
             set
