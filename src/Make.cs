@@ -15,14 +15,14 @@ public class Make : MonoBehaviour
         float[] spectrum = new float[256];
 
         AudioListener.GetSpectrumData(spectrum, 0, FFTWindow.Triangle);
-        float check = 0;
+        float level = 0;
         for (int i = 0; i < spectrum.Length; i++)
         {
 
-            check += spectrum[i];   
+            level += spectrum[i];   
         }
-        check = check / 256f;
-        check = check * 1000;
-        Debug.DrawLine(Vector3.zero, new Vector3(0, check, 0));
+        level = level / 256f;
+        level = level * 1000;
+        Debug.DrawLine(Vector3.zero, new Vector3(0, level, 0));
     }
 }

@@ -324,14 +324,14 @@ public class MyLib : MonoBehaviour
         bound.extents = sExtents;
         for (int i = 0; i < Camera.allCamerasCount; i++)
         {
-            var check = Camera.allCameras[i].ScreenToWorldPoint(Input.mousePosition);
-            if (check.x < bound.center.x + bound.extents.x)
+            var mousePosition = Camera.allCameras[i].ScreenToWorldPoint(Input.mousePosition);
+            if (mousePosition.x < bound.center.x + bound.extents.x)
             {
-                if (check.x > bound.center.x - bound.extents.x)
+                if (mousePosition.x > bound.center.x - bound.extents.x)
                 {
-                    if (check.y < bound.center.y + bound.extents.y)
+                    if (mousePosition.y < bound.center.y + bound.extents.y)
                     {
-                        if (check.y > bound.center.y - bound.extents.y)
+                        if (mousePosition.y > bound.center.y - bound.extents.y)
                         {
                             return true;
                         }
@@ -520,9 +520,9 @@ public static class Extension
     /// </summary>
     public static string LogString(this System.TimeSpan timeSpan)
     {
-        return string.Empty + GetStructTime(timeSpan.Hours) + ":" + GetStructTime(timeSpan.Minutes) + ":" + GetStructTime(timeSpan.Seconds);
+        return string.Empty + TwoDigits(timeSpan.Hours) + ":" + TwoDigits(timeSpan.Minutes) + ":" + TwoDigits(timeSpan.Seconds);
     }
-    static string GetStructTime(int t)
+    static string TwoDigits(int t)
     {
         return t < 10 ? "0" + t.ToString() : t.ToString(); 
     }
