@@ -26,8 +26,8 @@ public class SendMail : MonoBehaviour
         SmtpClient smtp = new SmtpClient("smtp.gmail.com");
         smtp.Port = 587;
 
-        NetworkCredential NetACC = new NetworkCredential(userName, password);
-        smtp.Credentials = NetACC;
+        NetworkCredential credential = new NetworkCredential(userName, password);
+        smtp.Credentials = credential;
         smtp.EnableSsl = true;
         smtp.Send(mailMessage);
         print("send successfully");
