@@ -258,14 +258,14 @@ public class GameManager : MonoBehaviour
     {
         set
         {
-            cE = value;
+            countEnemyAlive = value;
         }
         get
         {
-            return cE;
+            return countEnemyAlive;
         }
     }
-    private int cE;
+    private int countEnemyAlive;
 
     public void CountEnemy(int countEnemy, int maxEnemy)
     {
@@ -415,7 +415,7 @@ public class GameManager : MonoBehaviour
             // Map 4 uses only 2 random path variants. The spawn code must use the same limit.
             if (Map == 4) maxRoadRandom = 2;
             allListPoint[i] = Bezier.GetArrayListPointCurve(RoadManager.instance.allFlag[i].ToArray(), smoothRoad, maxRoadRandom, 0.3f);
-            GameObject nextWave = Instantiate(nextWaveSource) as GameObject;
+            GameObject nextWave = Instantiate(nextWaveSource);
             nextWave.SetActive(false);
             // The button starts parked at z -100, off screen, until a wave places it at its road's
             // start.
@@ -640,7 +640,7 @@ public class GameManager : MonoBehaviour
         boderItem.transform.localScale = new Vector3(1, gameSetup.listDataInfoItem.Count * 0.75f + 0.3f, 1);
         for (int i = 0; i < gameSetup.listDataInfoItem.Count; i++)
         {
-            GameObject item = Instantiate(itemSource) as GameObject;
+            GameObject item = Instantiate(itemSource);
             item.name = "Item";
             item.transform.SetParent(itemParent);
             item.transform.localPosition = new Vector3(0, (-1 - i) * 0.75f - 0.2f, 0);
@@ -1203,16 +1203,16 @@ public class GameManager : MonoBehaviour
             // When the bound clamps an axis, that axis re-anchors to the finger so the view does
             // not lag behind when the drag reverses.
             Vector3 position = ObjectManager.instance.screen.transform.position - mousePosition + pushPosition;
-            Vector3 p = GetPositionCameraInBound(position, ObjectManager.instance.cameraView);
-            if (p.x != position.x)
+            Vector3 positionInBound = GetPositionCameraInBound(position, ObjectManager.instance.cameraView);
+            if (positionInBound.x != position.x)
             {
                 pushPosition.x = mousePosition.x;
             }
-            if (p.y != position.y)
+            if (positionInBound.y != position.y)
             {
                 pushPosition.y = mousePosition.y;
             }
-            ObjectManager.instance.screen.transform.position = p;
+            ObjectManager.instance.screen.transform.position = positionInBound;
         }
         if (Input.GetMouseButtonUp(0) && scrollScreen)
         {
@@ -1337,14 +1337,14 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private IEnumerator SmoothCamera(Vector3 positioZoom, bool zoomIn, float speedAdd)
+    private IEnumerator SmoothCamera(Vector3 positionZoomScreen, bool zoomIn, float speedAdd)
     {
         // Speed adds onto any zoom still running, so repeated pinches build momentum. It then
         // decays by 1.1 each frame until it drops to Mathf.Epsilon.
         speedZoom += speedAdd;
         while (speedZoom > Mathf.Epsilon)
         {
-            Vector3 positionZoom = ObjectManager.instance.cameraView.ScreenToWorldPoint(positioZoom);
+            Vector3 positionZoom = ObjectManager.instance.cameraView.ScreenToWorldPoint(positionZoomScreen);
             Vector3 position = new Vector3();
             ObjectManager.instance.cameraView.GetComponent<G_Camera>().speedZoom = speedZoom;
             ObjectManager.instance.cameraView.GetComponent<G_Camera>().ZoomCamera(positionZoom, zoomIn, out position);
@@ -1636,21 +1636,21 @@ public class GameManager : MonoBehaviour
         Vector3 pos = new Vector3();
         int countEnemy1 = 0;
         int countEnemy2 = 0;
-        FortressManager fMnag1 = RoadManager.instance.allFortress.transform.GetChild(0).GetChild(0).GetComponent<FortressManager>();
-        FortressManager fMnag2 = RoadManager.instance.allFortress.transform.GetChild(1).GetChild(0).GetComponent<FortressManager>();
+        FortressManager fortressManager1 = RoadManager.instance.allFortress.transform.GetChild(0).GetChild(0).GetComponent<FortressManager>();
+        FortressManager fortressManager2 = RoadManager.instance.allFortress.transform.GetChild(1).GetChild(0).GetComponent<FortressManager>();
         do
         {
-            if (fMnag1.countLevel > 0)
+            if (fortressManager1.countLevel > 0)
             {
-                countEnemy1 = Physics2D.OverlapCircleAll(fMnag1.transform.position, 2, LayerMask.GetMask("Enemy")).Length;
+                countEnemy1 = Physics2D.OverlapCircleAll(fortressManager1.transform.position, 2, LayerMask.GetMask("Enemy")).Length;
             }
-            if (fMnag2.countLevel > 0)
+            if (fortressManager2.countLevel > 0)
             {
-                countEnemy2 = Physics2D.OverlapCircleAll(fMnag2.transform.position, 2, LayerMask.GetMask("Enemy")).Length;
+                countEnemy2 = Physics2D.OverlapCircleAll(fortressManager2.transform.position, 2, LayerMask.GetMask("Enemy")).Length;
             }
-            pos = countEnemy1 > countEnemy2 ? fMnag1.transform.position : fMnag2.transform.position;
+            pos = countEnemy1 > countEnemy2 ? fortressManager1.transform.position : fortressManager2.transform.position;
             yield return new WaitForSeconds(1);
-        } while (countEnemy1 < 4 && fMnag1.countLevel > 0 && countEnemy2 < 4 && fMnag2.countLevel > 0);
+        } while (countEnemy1 < 4 && fortressManager1.countLevel > 0 && countEnemy2 < 4 && fortressManager2.countLevel > 0);
         if (AdditionHellFireManager.canGetHellFire)
         {
             timeScale = Time.timeScale;
