@@ -52,7 +52,6 @@ public class FortressSoldier : FortressItem {
         flagTargetSoldier.transform.SetParent(null);
         flagTargetSoldier.transform.rotation = Quaternion.Euler(0, 0, 0);
         flagTargetSoldier.transform.localScale = Vector3.one;
-        return;
     }
 
     public override void SetUpFortress() {
@@ -61,18 +60,15 @@ public class FortressSoldier : FortressItem {
         indexRotate = Random.Range(0, 2);
         bodyFortress.GetComponent<SpriteRenderer>().enabled = (indexRotate == 0);
         bodyFortress.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled = !(indexRotate == 0);
-        return;
     }
 
     public override void OnBuildFortress() {
         base.OnBuildFortress();
         StartCoroutine(CreateSoldier());
-        return;
     }
 
     public override void OnAction() {
         base.OnAction();
-        return;
     }
 
     public override void HellFire(float timeHellFire) {
@@ -82,7 +78,6 @@ public class FortressSoldier : FortressItem {
                 listSoldierManager[i].GetComponent<Army>().HellFire(timeHellFire);
             }
         }
-        return;
     }
 
     /// <summary>
@@ -172,13 +167,11 @@ public class FortressSoldier : FortressItem {
     public override void UpgradeLevel2() {
         base.UpgradeLevel2();
         SetLeve2Fortress(countLevel2);
-        return;
     }
 
     public override void UpgradeLevel3() {
         base.UpgradeLevel3();
         SetLeve3Fortress(countLevel3);
-        return;
     }
 
     private void SetLevel1Fortress(int level) {
@@ -189,7 +182,6 @@ public class FortressSoldier : FortressItem {
                 SetLevel1Soldier(listSoldierManager[i], level);
             }
         }
-        return;
     }
 
     private void SetLevel1Soldier(GameObject soldier, int level) {
@@ -213,7 +205,6 @@ public class FortressSoldier : FortressItem {
         // -1.
         army.damage = damage * InfoUpgradeTowerSoldierInGame.xDamage[level - 1];
         army.Hp = army.MaxHp;
-        return;
     }
 
     private void SetLeve2Fortress(int level) {
