@@ -210,12 +210,12 @@ public class FortressItem : MonoBehaviour, AdditionItem
     public void Action()
     {
         Vector3 position = ObjectManager.instance.cameraView.ScreenToWorldPoint(Input.mousePosition);
-        FortressManager f = MyLib.GetTypeOnPosition<FortressManager>(position);
+        FortressManager fortressManagerObject = MyLib.GetTypeOnPosition<FortressManager>(position);
         // A slot already at level 3 takes no more builds; the item is hidden instead.
-        if (f != null && f.countLevel < 3)
+        if (fortressManagerObject != null && fortressManagerObject.countLevel < 3)
         {
-            fortressManager = f;
-            f.BuildFortress(gameObject);
+            fortressManager = fortressManagerObject;
+            fortressManagerObject.BuildFortress(gameObject);
             OnAction();
         }
         else

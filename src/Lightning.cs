@@ -11,10 +11,10 @@ public class Lightning : MonoBehaviour
         if(condition == null || condition()){
             if(target){
                 Vector3 positionTarget = target.position +  (Vector3) target.GetComponent<Collider2D>().offset;
-                float f = 0;
-                if(positionTarget.z < transform.position.z) f = -0.1f;
-                else f = 0.1f;
-                positionTarget.z = transform.position.z +f;
+                float offsetZ = 0;
+                if(positionTarget.z < transform.position.z) offsetZ = -0.1f;
+                else offsetZ = 0.1f;
+                positionTarget.z = transform.position.z +offsetZ;
                  MyLib.LookAt(gameObject,positionTarget, 0);
                 Vector3 s = transform.localScale;
                 // Length comes from x scale, so it reaches the target only if the unscaled sprite

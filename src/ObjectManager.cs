@@ -25,7 +25,7 @@ public class ObjectManager : MonoBehaviour
 	public TextMesh debug;
 	public UpgradeManager upgradeObject;
 
-	[HeaderAttribute("EFEECT")]
+	[Header("EFEECT")]
 	[SerializeField]
 	GameObject effectCritSource;
 	[SerializeField]
@@ -74,11 +74,11 @@ public class ObjectManager : MonoBehaviour
 
 	// Tạo hiệu ứng nâng cấp
 	public void CreateUpgradeEffect(Vector3 position) {
-		GameObject obj = MyLib.PullingObject(listEffectUpgrade, effectUpgradeSource, true);
-		obj.transform.position = position;
+		GameObject effect = MyLib.PullingObject(listEffectUpgrade, effectUpgradeSource, true);
+		effect.transform.position = position;
 		// The upgrade effect is switched off after 2 seconds, which returns it to the pool for the
 		// next upgrade.
-		obj.GetComponent<EffectManager>().Off(2f);
+		effect.GetComponent<EffectManager>().Off(2f);
 	}
 
 	/// <summary>

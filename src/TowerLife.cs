@@ -39,7 +39,7 @@ public class TowerLife : MonoBehaviour {
         listTower[0].gameObject.SetActive(false);
         listTower.RemoveAt(0);
         for (int i = 0; i < listTower.Count; i++) {
-            Vector3 endPosition = new Vector3(0, 0.4f * (float) i * fortressManager.parent.transform.lossyScale.x, -0.1f * i);
+            Vector3 endPosition = new Vector3(0, 0.4f * i * fortressManager.parent.transform.lossyScale.x, -0.1f * i);
             listTower[i].GetComponent<FortressBouncing>().Bouncing(endPosition, i);
         }
     }
