@@ -168,7 +168,7 @@ public class BoardWin : MonoBehaviour
         StartCoroutine(SetBonus());
     }
 
-    IEnumerator SetStar(int CountStar)
+    IEnumerator SetStar(int count)
     {
         for (int i = 0; i < stars.Length; i++)
         {
@@ -177,7 +177,7 @@ public class BoardWin : MonoBehaviour
         yield return new WaitForSecondsRealtime(1.3f);
         for (int i = 0; i < stars.Length; i++)
         {
-            stars[i].SetActive(i < CountStar);
+            stars[i].SetActive(i < count);
             if (i < countStar)
             {
                 AudioManager.PlayStatic("Star");

@@ -248,12 +248,12 @@ public class FortressArrow : FortressItem {
         skeletonAnimation[index].transform.rotation = Quaternion.Euler(0, angle, 0);
         Vector3 rivalPosition = rivals[index].transform.position;
         Vector3 posShoot = flagBarrels[index].transform.position;
-        float angle1 = Vector3.Angle(Vector3.up, rivalPosition - posShoot);
+        float angleShoot = Vector3.Angle(Vector3.up, rivalPosition - posShoot);
         float angleZ = 0;
-        if (angle1 < 60) {
-            angle1 = 60f;
+        if (angleShoot < 60) {
+            angleShoot = 60f;
         }
-        angleZ = (1.5f) * (angle1) - 90f;
+        angleZ = (1.5f) * (angleShoot) - 90f;
         bodySoldier[index].transform.localRotation = Quaternion.Euler(0, 0, angleZ - 90);
 
         if (returnDefault[index] != null) {

@@ -100,9 +100,9 @@ public class G_Camera : MonoBehaviour
         Vector3 targetPositionMediate = new Vector3();
         if (!zoomIn)
         {
-            float distanceY = targetPosition.z;
+            float targetZ = targetPosition.z;
             targetPosition *= speed;
-            targetPosition.z = distanceY;
+            targetPosition.z = targetZ;
             // When zooming out, the scaled target is mirrored through the start position, so the
             // camera moves away from the touch point.
             targetPositionMediate.x = 2 * start.x - targetPosition.x;

@@ -27,8 +27,8 @@ public class PopUpSelectHero : MonoBehaviour {
     // Use this for initialization
     void Start () {
         OnButton buttonControl = OnButton.CreateButtonControl();
-        buttonControl.onUpOverStay += (OnButton.OnClick)OnUpOverStay;
-        buttonControl.onUpOver += (OnButton.OnClick)OnUpOver;
+        buttonControl.onUpOverStay += OnUpOverStay;
+        buttonControl.onUpOver += OnUpOver;
 
         textNameBoard.text = LoadData.textManager.textBoardSelectHero.nameBoardPopUpHero;
 
@@ -89,7 +89,7 @@ public class PopUpSelectHero : MonoBehaviour {
 
     private void ChangeHeroSelected(HeroItemSelect heroItemSelect)
     {
-        bool flag = false;
+        bool heroNotInSlot = false;
         for (int i = 0, length = allHeroItemSelected.Length; i < length; i++)
         {
             if (allHeroItemSelected[i].Open && allHeroItemSelected[i].typeHero == heroItemSelect.typeHero)
@@ -117,12 +117,12 @@ public class PopUpSelectHero : MonoBehaviour {
                 break;
             }
 
-            // flag ends true only if the loop reaches the last slot without a break, meaning no
+            // heroNotInSlot ends true only if the loop reaches the last slot without a break, meaning no
             // open slot already holds this hero's type, so the hero is added below.
-            flag = (i == length - 1);
+            heroNotInSlot = (i == length - 1);
         }
         
-        if (flag)
+        if (heroNotInSlot)
         {
             // The hero goes into the first empty slot; if none is empty, nothing changes.
             for (int i = 0, length = allHeroItemSelected.Length; i < length; i++)
