@@ -35,14 +35,14 @@ public class FortressMagic : FortressItem {
     private Coroutine healControl;
 
 
-    System.Collections.Generic.List<GameObject> listBullet = new System.Collections.Generic.List<GameObject>();
-    System.Collections.Generic.List<GameObject> listEffectBurn = new System.Collections.Generic.List<GameObject>();
-    System.Collections.Generic.List<GameObject> listTornado = new System.Collections.Generic.List<GameObject>();
+    List<GameObject> listBullet = new List<GameObject>();
+    List<GameObject> listEffectBurn = new List<GameObject>();
+    List<GameObject> listTornado = new List<GameObject>();
     [SerializeField]
     private LayerMask layerAlly = 0;
 
-    System.Collections.Generic.List<GameObject> listHealEffect = new System.Collections.Generic.List<GameObject>();
-    System.Collections.Generic.List<GameObject> listRangerHeal = new System.Collections.Generic.List<GameObject>();
+    List<GameObject> listHealEffect = new List<GameObject>();
+    List<GameObject> listRangerHeal = new List<GameObject>();
 
     public override void Start() {
         base.Start();

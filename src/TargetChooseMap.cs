@@ -147,8 +147,8 @@ public class TargetChooseMap : MonoBehaviour
         while (size > 1)
         {
             star.transform.localScale = startScale * (size);
-            float A = 1 - (size - 1) / (maxSize - 1);
-            spriteRenderer.color = new Color(1, 1, 1, A);
+            float alpha = 1 - (size - 1) / (maxSize - 1);
+            spriteRenderer.color = new Color(1, 1, 1, alpha);
             size -= 0.05f * maxSize;
             yield return null;
         }

@@ -52,18 +52,18 @@ public class TowerProtect : CharacterBase
     {
         // Shield alpha rises from 100/255 to 200/255 and falls back; at speed 5 per second each
         // leg takes about 0.08s.
-        float A = 100 / 255f;
+        float alpha = 100 / 255f;
         float speed = 5f;
-        while(A < 200 / 255f)
+        while(alpha < 200 / 255f)
         {
-            A += speed * Time.deltaTime;
-            shield.color = new Color(1, 1, 1, A);
+            alpha += speed * Time.deltaTime;
+            shield.color = new Color(1, 1, 1, alpha);
             yield return null;
         }
-        while(A > 100 / 255f)
+        while(alpha > 100 / 255f)
         {
-            A -= speed * Time.deltaTime;
-            shield.color = new Color(1, 1, 1, A);
+            alpha -= speed * Time.deltaTime;
+            shield.color = new Color(1, 1, 1, alpha);
             yield return null;
         }
     }
