@@ -13,7 +13,7 @@ public class ItemHellEnemy : MonoBehaviour
     [SerializeField] LayerMask layerHeal;
     [HideInInspector] public bool Active = true;
     List<GameObject> listEffectHeal = new List<GameObject>();
-    float damage = 10000;
+    float damageHeal = 10000;
     float timeCount = 48;
     float timeHeal = 5;
     private void Awake()
@@ -45,7 +45,7 @@ public class ItemHellEnemy : MonoBehaviour
                 // sizeBody 1 gives 2.
                 effectHeal.transform.localScale = Vector3.one * hero.sizeBody / 0.5f;
                 effectHeal.GetComponent<EffectManager>().Off(2);
-                hero.Hp += damage;
+                hero.Hp += damageHeal;
             }
         }
     }
